@@ -2,13 +2,10 @@ using System;
 
 
 using Intel.SoftwareManager.Logging;
-using Intel.SoftwareManager.LocalizationManager;
 using Intel.SoftwareManager.Core.Data;
 using Intel.SoftwareManager.Core.Downloader;
 
-using Intel.SoftwareManager.Core.PackageInstaller;
 using Intel.SoftwareManager.Core.DataProvider;
-using Intel.SoftwareManager.Core.Downloader.Signatures;
 
 using Intel.SoftwareManager.DataProvider.Interface;
 
@@ -76,7 +73,7 @@ namespace Intel.SoftwareManager.Core.BusinessLogic
             int newUpdatesCount = 0;
             foreach (Download d in DataManager.DefaultDataManager.ListDownload)
             {
-                if (d.UpdateMsg.ShowPopupNotification && (d.DownloadAndInstallMode == Download.EDownloadAndInstallMode.None))
+                if (d.UpdateMsg.ShowPopupNotification && (d.DownloadAndInstallMode == Download.EDownloadAndInstallMode.ReadyToDownload))
                 {
                     productName = d.UpdateMsg.Title;
                     newUpdatesCount++;
@@ -97,7 +94,7 @@ namespace Intel.SoftwareManager.Core.BusinessLogic
             int newUpdatesCount = 0;
             foreach (Download d in DataManager.DefaultDataManager.ListDownload)
             {
-                if ((d.UpdateMsg.ProductId == productGuid) && d.UpdateMsg.ShowPopupNotification && (d.DownloadAndInstallMode == Download.EDownloadAndInstallMode.None))
+                if ((d.UpdateMsg.ProductId == productGuid) && d.UpdateMsg.ShowPopupNotification && (d.DownloadAndInstallMode == Download.EDownloadAndInstallMode.ReadyToDownload))
                 {
                     productName = d.UpdateMsg.Title;
                     newUpdatesCount++;

@@ -1,5 +1,4 @@
 using Intel.SoftwareManager.Logging;
-using Intel.SoftwareManager.LocalizationManager;
 using Intel.SoftwareManager.Core.Data;
 
 namespace Intel.SoftwareManager.Core.BusinessLogic

@@ -130,7 +130,7 @@ namespace Intel.SoftwareManager.Core.Data
             string xmlText;
             EGetDataError eGetDataError;
 
-            foreach (DataProvider.DataProvider dataProvider in DataProviderManager.DataProviderList)
+            foreach (DataProvider.DataProvider dataProvider in Core.DataProviderManager.DataProviderList)
             {
                 if (dataProvider.IsActive)
                 {
@@ -325,7 +325,7 @@ namespace Intel.SoftwareManager.Core.Data
             // sort. The sort uses SortField, which the hierarchy pass sets.
             UpdateDataByLocalStoreData();
 
-            foreach (DataProvider.DataProvider dataProvider in DataProviderManager.DataProviderList)
+            foreach (DataProvider.DataProvider dataProvider in Core.DataProviderManager.DataProviderList)
             {
                 if (dataProvider.IsActive)
                 {
@@ -624,7 +624,7 @@ namespace Intel.SoftwareManager.Core.Data
             int index;
             string xmlText;
             EGetDataError eGetDataError;
-            foreach (DataProvider.DataProvider dataProvider in DataProviderManager.DataProviderList)
+            foreach (DataProvider.DataProvider dataProvider in Core.DataProviderManager.DataProviderList)
             {
                 if (dataProvider.IsActive)
                 {

@@ -172,7 +172,7 @@ namespace Intel.SoftwareManager.Core.Downloader
       LocalStoreUpdater.UpdateLocalStoreDownloadsOnly();
 
 
-      if (status == UpdateInstaller.EInstallFinish.Succeed)
+      if (status == UpdateInstaller.EInstallFinish.Success)
         HistoryUpdater.AddHistoryItemByDownlaod(dataProviderName, updateId, HistoryUpdater.EHistoryStatus.Installed);
 
 
@@ -180,7 +180,7 @@ namespace Intel.SoftwareManager.Core.Downloader
       // While the queue is still draining, the refresh is left to the last install.
       if (!InstallNextUpdateInQueue())
       {
-        if (status == UpdateInstaller.EInstallFinish.Succeed)
+        if (status == UpdateInstaller.EInstallFinish.Success)
           InvokeOnPerformRefresh();
       }
     }
@@ -193,7 +193,7 @@ namespace Intel.SoftwareManager.Core.Downloader
       InvokeOnDownloadFinished(dataProviderName, updateId, status);
       LocalStoreUpdater.UpdateLocalStoreDownloadsOnly();
 
-      if (status == FileDownloader.EDownloadFinish.Succeed)
+      if (status == FileDownloader.EDownloadFinish.Success)
       {
         HistoryUpdater.AddHistoryItemByDownlaod(dataProviderName, updateId, HistoryUpdater.EHistoryStatus.Downloaded);
         Core.OverallProgressManager.SetFinishProgressItemValue(dataProviderName, updateId);
@@ -213,7 +213,7 @@ namespace Intel.SoftwareManager.Core.Downloader
 
       // With autoInstall set, InstallUpdate returns at once for FullDownload, so only Upgrade
       // downloads install automatically.
-      if (status == FileDownloader.EDownloadFinish.Succeed)
+      if (status == FileDownloader.EDownloadFinish.Success)
         InstallUpdate(dataProviderName, updateId, true);
     }
 

@@ -58,7 +58,7 @@ namespace Intel.SoftwareManager.Core.Downloader
                 if ((download.DownloadAndInstallMode == Download.EDownloadAndInstallMode.Downloading) || (download.DownloadAndInstallMode == Download.EDownloadAndInstallMode.InDownloadQueue))
                 {
                     string itemKey = download.UpdateMsg.DataProviderName + download.UpdateMsg.Id;
-                    double updateSize = (download.UpdateMode == UpdateMsg.EUpdateMode.Full) ? download.UpdateMsg.DownloadSize : 0;
+                    double updateSize = (download.UpdateMode == Download.EUpdateMode.FullDownload) ? download.UpdateMsg.DownloadSize : 0;
                     double downloadProgress = download.DownloadingProgress;
                     SetProgressItemValue(itemKey, updateSize,downloadProgress, download.DownloadAndInstallMode == Download.EDownloadAndInstallMode.InDownloadQueue);                    
                 }

@@ -5,7 +5,6 @@ using System.Xml;
 using Intel.SoftwareManager.Logging;
 using Intel.SoftwareManager.Core.Data;
 
-using Intel.SoftwareManager.Utilities;
 
 namespace Intel.SoftwareManager.Core.DataProvider.DataParser
 {

@@ -6,7 +6,6 @@ using System.Xml;
 
 using Intel.SoftwareManager.Logging;
 using Intel.SoftwareManager.Core.Data;
-using Intel.SoftwareManager.Resources;
 
 
 namespace Intel.SoftwareManager.Core.DataProvider.DataParser
