@@ -14,10 +14,11 @@ namespace Intel.SoftwareManager.Core
             new Intel.SoftwareManager.Core.Downloader.OverallProgressManager();
 
         /// <summary>
-        /// Both lists hold 3, 2, 1; their use and units are outside this class.
+        /// The lists hold 3, 2, 1; their use and units are outside this class.
         /// </summary>
         public static List<int> NotificationFrequencyOfSubscriptionExpiry = new List<int>(new int[] {3, 2, 1});
         public static List<int> NotificationFrequencyOfEvalExpiry = new List<int>(new int[] {3, 2, 1});
+        public static List<int> NotificationFrequencyOfSubscriptionTLLExpiry = new List<int>(new int[] {3, 2, 1});
 
         /// <summary>
         /// Process-wide settings held in static fields; any code can change them at runtime.

@@ -7,9 +7,7 @@ using Intel.SoftwareManager.Tasks;
 
 using Intel.SoftwareManager.Tools;
 using Intel.SoftwareManager.Properties;
-using Intel.SoftwareManager.Core.DownLoad;
 using System.Collections.Generic;
-using Intel.SoftwareManager.Core.Configuration;
 using System.Security.Permissions;
 using System.Security.Principal;
 

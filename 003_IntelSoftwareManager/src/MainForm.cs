@@ -630,7 +630,7 @@ namespace Intel.SoftwareManager
                         // ErrorInternal result, so controls are enabled and timers restarted; that
                         // combination keeps the progress tab on screen.
                         RefreshTaskManager.STaskResult result = new RefreshTaskManager.STaskResult();
-                        result.GetDataStatus = DataManager.EGetDataStatus.ErrorInternal;
+                        result.GetDataStatus = DataManager.EGetDataStatus.ErrorUnknown;
                         result.TaskFinishStatus = RefreshTaskManager.ETaskFinishStatus.Failed;
                         RefreshTaskManager_OnRefreshTaskFinished(result); // if something was wrong
                     }
@@ -703,7 +703,7 @@ namespace Intel.SoftwareManager
             if (result.TaskFinishStatus == RefreshTaskManager.ETaskFinishStatus.Success ||
                 result.TaskFinishStatus == RefreshTaskManager.ETaskFinishStatus.Cancel ||
                 (result.TaskFinishStatus == RefreshTaskManager.ETaskFinishStatus.Failed
-                && result.GetDataStatus == DataManager.EGetDataStatus.Ok))
+                && result.GetDataStatus == DataManager.EGetDataStatus.Success))
             {
                 // The tab is restored on Success, Cancel, or Failed with data status Ok. None
                 // means nothing was selected when the refresh began, e.g. the first refresh from
@@ -844,7 +844,7 @@ namespace Intel.SoftwareManager
                 return;
             }
 
-            if (status == FileDownloader.EDownloadFinish.DownloadSuccess)
+            if (status == FileDownloader.EDownloadFinish.Success)
             {
                 // check notifications
                 SystemTrayNotificationManager.SimpleNotification ntf;
@@ -864,7 +864,7 @@ namespace Intel.SoftwareManager
                 return;
             }
 
-            if (status == UpdateInstaller.EInstallFinish.InstallationSuccess)
+            if (status == UpdateInstaller.EInstallFinish.Success)
             {
                 // check notifications
                 SystemTrayNotificationManager.SimpleNotification ntf;

@@ -85,6 +85,63 @@ namespace Intel.SoftwareManager.Core.BusinessLogic
         }
 
         /// <summary>
+        /// GetNewUpdatesCount clears the popup flag of each update it counts. Once the popup is
+        /// shown, the flags are saved to the local store, so the next start does not show the
+        /// popup again for the same updates.
+        /// </summary>
+        public static void SetShowDateToAllUpdatesForWhichWeShowPopupNotification()
+        {
+            foreach (Download d in DataManager.DefaultDataManager.ListDownload)
+            {
+                LocalStore.DataSetLocalStore.DownloadsRow row = LocalStore.LocalStoreDataManager.Default.DataSetLocalStore.Downloads.FindBydata_providerupdate_id(d.UpdateMsg.DataProviderName, d.UpdateMsg.Id);
+                if (row != null)
+                {
+                    row.show_notification = d.UpdateMsg.ShowPopupNotification;
+                }
+            }
+
+            LocalStore.LocalStoreDataManager.Default.SaveLocalStore();
+        }
+
+        /// <summary>
+        /// Counts every update of the list whose read flag is not set.
+        /// </summary>
+        public static int GetUnreadUpdatesCount()
+        {
+            int unreadUpdatesCount = 0;
+            foreach (Download d in DataManager.DefaultDataManager.ListDownload)
+            {
+                if (!d.UpdateMsg.IsRead)
+                    unreadUpdatesCount++;
+            }
+
+            return unreadUpdatesCount;
+        }
+
+        /// <summary>
+        /// Returns false, and saves nothing, when the state is unchanged. The in-memory flag is
+        /// always updated, but it is persisted only when a stored row exists for this provider and
+        /// update id.
+        /// </summary>
+        public static bool SetReadStatus(UpdateMsg updateMsg, bool isReaded)
+        {
+            if (updateMsg.IsRead == isReaded)
+                return false;
+
+            updateMsg.IsRead = isReaded;
+
+            LocalStore.DataSetLocalStore.DownloadsRow row = LocalStore.LocalStoreDataManager.Default.DataSetLocalStore.Downloads.FindBydata_providerupdate_id(updateMsg.DataProviderName, updateMsg.Id);
+            if (row != null)
+            {
+                row.is_read = updateMsg.IsRead;
+
+                LocalStore.LocalStoreDataManager.Default.SaveLocalStore();
+            }
+
+            return true;
+        }
+
+        /// <summary>
         /// Same as GetNewUpdatesCount but limited to one product id; it also clears the popup flag
         /// of every update it counts.
         /// </summary>

@@ -27,5 +27,48 @@ namespace Intel.SoftwareManager.Core.BusinessLogic
                 LocalStoreDataManager.Default.SaveLocalStore();
             }
         }
+
+        /// <summary>
+        /// Counts the news not yet read, leaving out removed ones.
+        /// </summary>
+        public static int GetUnreadNewsCount()
+        {
+            int unreadNewsCount = 0;
+            foreach (NewsMsg newsMsg in DataManager.DefaultDataManager.ListNewsMsg)
+            {
+                if (!newsMsg.IsReaded && !newsMsg.IsRemoved)
+                    unreadNewsCount++;
+            }
+
+            return unreadNewsCount;
+        }
+
+        /// <summary>
+        /// Counts the news that were not in the local store before this refresh.
+        /// </summary>
+        public static int GetNewNewsCount()
+        {
+            int newNewsCount = 0;
+            foreach (NewsMsg newsMsg in DataManager.DefaultDataManager.ListNewsMsg)
+            {
+                if (newsMsg.IsNew)
+                    newNewsCount++;
+            }
+
+            return newNewsCount;
+        }
+
+        /// <summary>
+        /// The refresh has already stored every news item, so the next load reads them as not
+        /// new. The announced news are marked not new in memory too, so a later count of this same
+        /// list does not announce them again.
+        /// </summary>
+        public static void SetShowDateToAllNewsForWhichWeShowPopupNotification()
+        {
+            foreach (NewsMsg newsMsg in DataManager.DefaultDataManager.ListNewsMsg)
+            {
+                newsMsg.IsNew = false;
+            }
+        }
     }
 }

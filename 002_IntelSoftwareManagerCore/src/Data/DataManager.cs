@@ -357,6 +357,7 @@ namespace Intel.SoftwareManager.Core.Data
                     download.DownloadingProgress = downloadsRow.downloading_progress;
                     download.DownloadLocalFile = downloadsRow.download_local_file;
                     download.UpdateMsg.ShowPopupNotification = downloadsRow.show_notification;
+                    download.UpdateMsg.IsRead = downloadsRow.is_read;
                     // Any item found in the local store is marked as no longer new. News and
                     // licences below follow the same rule.
                     download.UpdateMsg.IsNew = false;
@@ -416,6 +417,13 @@ namespace Intel.SoftwareManager.Core.Data
                     {
                         if (licenseExpirationStatusOld == LicenseMsg.ELicenseExpirationStatus.Expired ||
                             licenseExpirationStatusOld == LicenseMsg.ELicenseExpirationStatus.Expired12MAgo)
+                        {
+                            licenseMsg.ShowPopupNotification = false;
+                        }
+                        // The read state, a "do not remind me again" and a popup already shown
+                        // today hold only while the status is the one they were given for.
+                        licenseMsg.IsRead = licensesRow.is_read;
+                        if (!licensesRow.is_new || licensesRow.show_date.Date == DateTime.Now.Date)
                         {
                             licenseMsg.ShowPopupNotification = false;
                         }

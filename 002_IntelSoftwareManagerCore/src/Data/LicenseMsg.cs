@@ -13,6 +13,7 @@ namespace Intel.SoftwareManager.Core.Data
         private string _additionalInfoURL;
         private string _licenseRenewURL;
         private bool _activationIsSupported;
+        private bool _isRead;
                
         public LicenseMsg()
         {
@@ -23,6 +24,7 @@ namespace Intel.SoftwareManager.Core.Data
             _additionalInfoURL = "";
             _licenseRenewURL = "";
             _activationIsSupported = false;
+            _isRead = false;
         }
 
         #region Properties -------------------------------------------------
@@ -67,6 +69,15 @@ namespace Intel.SoftwareManager.Core.Data
         {
             get { return _activationIsSupported; }
             set { _activationIsSupported = value; }
+        }
+
+        /// <summary>
+        /// Get and Set the read and unread status
+        /// </summary>
+        public bool IsRead
+        {
+            get { return _isRead; }
+            set { _isRead = value; }
         }
         
         #endregion ---------------------------------------------------------
@@ -237,6 +248,8 @@ namespace Intel.SoftwareManager.Core.Data
                     }
                     break;
                 case ELicenseType.Subscription:
+                // Licence licences share the subscription popup and its rules.
+                case ELicenseType.LICENSE:
                     switch (_licenseExpirationStatus)
                     {
                         case ELicenseExpirationStatus.Warning:
@@ -279,7 +292,8 @@ namespace Intel.SoftwareManager.Core.Data
             /// </summary>
             IncorrectLicense,
             Subscription,
-            Evaluation
+            Evaluation,
+            LICENSE
         }
 
         /// <summary>

@@ -27,6 +27,7 @@ namespace Intel.SoftwareManager.Core.Data
         private bool _allowToDownloadUpdate;
         private int _hierarchyLevel;
         private bool _updateModeIsSupported;
+        private bool _isRead;
         
         /// <summary>
         /// Strings start as "" and the related-updates list starts empty, never null, unless a
@@ -52,6 +53,7 @@ namespace Intel.SoftwareManager.Core.Data
             _allowToDownloadUpdate = true;
             _hierarchyLevel = 0;
             _updateModeIsSupported = false;
+            _isRead = false;
         }
         #region Properties -------------------------------------------------
 
@@ -178,6 +180,15 @@ namespace Intel.SoftwareManager.Core.Data
         {
             get { return _updateModeIsSupported; }
             set { _updateModeIsSupported = value; }
+        }
+
+        /// <summary>
+        /// Get and Set the read and unread status
+        /// </summary>
+        public bool IsRead
+        {
+            get { return _isRead; }
+            set { _isRead = value; }
         }
         #endregion ---------------------------------------------------------
         #region Calculated Fields -------------------------------------------------

@@ -15,7 +15,8 @@ namespace Intel.SoftwareManager.Core.Downloader
             Success,
             InstallError,
             ErrorFileNotFound,
-            Error
+            Error,
+            SuccessAndRestartSystem
         };
 
         private string _fileName;

@@ -131,6 +131,7 @@ namespace Intel.SoftwareManager.Core.LocalStore
                 Columns.Add("download_local_file", typeof(string));
                 Columns.Add("show_notification", typeof(bool));
                 Columns.Add("is_new", typeof(bool)).DefaultValue = true;
+                Columns.Add("is_read", typeof(bool)).DefaultValue = false;
                 SetKey();
             }
 
@@ -185,6 +186,9 @@ namespace Intel.SoftwareManager.Core.LocalStore
                 Columns.Add("license_title", typeof(string));
                 Columns.Add("license_type", typeof(int));
                 Columns.Add("license_expiration_status", typeof(int));
+                Columns.Add("is_read", typeof(bool)).DefaultValue = false;
+                Columns.Add("is_new", typeof(bool)).DefaultValue = true;
+                Columns.Add("show_date", typeof(DateTime)).DefaultValue = DateTime.MinValue;
                 SetKey();
             }
 
@@ -230,6 +234,7 @@ namespace Intel.SoftwareManager.Core.LocalStore
             public string download_local_file { get { return (string)this["download_local_file"]; } set { this["download_local_file"] = value; } }
             public bool show_notification { get { return (bool)this["show_notification"]; } set { this["show_notification"] = value; } }
             public bool is_new { get { return (bool)this["is_new"]; } set { this["is_new"] = value; } }
+            public bool is_read { get { return (bool)this["is_read"]; } set { this["is_read"] = value; } }
         }
 
         public class ProductNewsRow : DataRow
@@ -250,6 +255,9 @@ namespace Intel.SoftwareManager.Core.LocalStore
             public string license_title { get { return (string)this["license_title"]; } set { this["license_title"] = value; } }
             public int license_type { get { return (int)this["license_type"]; } set { this["license_type"] = value; } }
             public int license_expiration_status { get { return (int)this["license_expiration_status"]; } set { this["license_expiration_status"] = value; } }
+            public bool is_read { get { return (bool)this["is_read"]; } set { this["is_read"] = value; } }
+            public bool is_new { get { return (bool)this["is_new"]; } set { this["is_new"] = value; } }
+            public DateTime show_date { get { return (DateTime)this["show_date"]; } set { this["show_date"] = value; } }
         }
 
         #endregion

@@ -102,9 +102,11 @@ namespace Intel.SoftwareManager.Core.LocalStore
                 {
                     // Enum values are stored as ints, so reordering those enums changes the
                     // meaning of stored rows.
-                    LocalStoreDataManager.Default.DataSetLocalStore.Downloads.AddDownloadsRow(download.UpdateMsg.DataProviderName, download.UpdateMsg.Id, download.UpdateMsg.ProductId,
+                    downloadRow = LocalStoreDataManager.Default.DataSetLocalStore.Downloads.AddDownloadsRow(download.UpdateMsg.DataProviderName, download.UpdateMsg.Id, download.UpdateMsg.ProductId,
                         download.UpdateMsg.Title, (int)download.DownloadAndInstallMode, (int)download.UpdateMode, (int)download.UpdateUpgradeType, download.DownloadingProgress, download.DownloadLocalFile, download.UpdateMsg.ShowPopupNotification);
                 }
+                downloadRow.is_new = download.UpdateMsg.IsNew;
+                downloadRow.is_read = download.UpdateMsg.IsRead;
             }
         }
 
@@ -137,6 +139,10 @@ namespace Intel.SoftwareManager.Core.LocalStore
                 DataSetLocalStore.LicensesRow licenseRow = LocalStoreDataManager.Default.DataSetLocalStore.Licenses.FindBydata_providerlicense_id(licenseMsg.DataProviderName,licenseMsg.Id);
                 if (licenseRow != null)
                 {
+                    // A licence whose expiration status changed is reminded of again, even if the
+                    // user chose not to be reminded of the old status.
+                    if (licenseRow.license_expiration_status != (int)licenseMsg.LicenseExpirationStatus)
+                        licenseRow.is_new = true;
                     licenseRow.product_id = licenseMsg.ProductId;
                     licenseRow.license_title = licenseMsg.Title;
                     licenseRow.license_type = (int)licenseMsg.LicenseType;
@@ -144,8 +150,9 @@ namespace Intel.SoftwareManager.Core.LocalStore
                 }
                 else
                 {
-                    LocalStoreDataManager.Default.DataSetLocalStore.Licenses.AddLicensesRow(licenseMsg.DataProviderName, licenseMsg.Id, licenseMsg.ProductId, licenseMsg.Title, (int)licenseMsg.LicenseType, (int)licenseMsg.LicenseExpirationStatus);
+                    licenseRow = LocalStoreDataManager.Default.DataSetLocalStore.Licenses.AddLicensesRow(licenseMsg.DataProviderName, licenseMsg.Id, licenseMsg.ProductId, licenseMsg.Title, (int)licenseMsg.LicenseType, (int)licenseMsg.LicenseExpirationStatus);
                 }
+                licenseRow.is_read = licenseMsg.IsRead;
             }
         }
 

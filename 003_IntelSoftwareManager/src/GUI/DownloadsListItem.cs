@@ -2,7 +2,6 @@ using System;
 using System.Drawing;
 using System.Windows.Forms;
 using Intel.SoftwareManager.Core.BusinessLogic;
-using Intel.SoftwareManager.Core.Core;
 using Intel.SoftwareManager.Core.Data;
 using Intel.SoftwareManager.Core.Downloader;
 using Intel.SoftwareManager.GUI.Controls;
@@ -209,7 +208,7 @@ namespace Intel.SoftwareManager.GUI {
 
             if (_download != null) {
                 switch (_download.DownloadAndInstallMode) {
-                    case Download.EDownloadAndInstallMode.None:
+                    case Download.EDownloadAndInstallMode.ReadyToDownload:
                         button_main_action_header.Visible = true;
                         button_main_action_header.Text = _download.UpdateMsg.UpdateModeIsSupported ? Resources.download_button_upgrade : Resources.download_button_download;
                         // This mode decides what ButtonMainActionClick does. It must stay in step
@@ -248,18 +247,18 @@ namespace Intel.SoftwareManager.GUI {
                                 // DownloadProgressChanged.
                                 SetStatusEtaSpeed(string.Format(Resources.download_status_downloading, _download.DownloadingProgress), "", "");
                                 break;
-                            case Download.EDownloadingModeSubState.UpdateValidation:
+                            case Download.EDownloadingModeSubState.FileValidation:
                                 SetStatusEtaSpeed(Resources.download_status_update_validation, "", "");
                                 break;
-                            case Download.EDownloadingModeSubState.PreparingDownloading:
+                            case Download.EDownloadingModeSubState.DownloadListRequesting:
                                 SetStatusEtaSpeed(Resources.download_status_prepare_downloading, "", "");
                                 break;
                         }
                         break;
-                    case Download.EDownloadAndInstallMode.DownloadingPaused:
+                    case Download.EDownloadAndInstallMode.Paused:
                     // A background download is shown like a paused one, with Resume offered
                     // instead of Pause.
-                    case Download.EDownloadAndInstallMode.DownloadingAtBackgroundNow:
+                    case Download.EDownloadAndInstallMode.PausedByApp:
                         label_status_header.Visible = true;
                         button_download_resume_header.Visible = true;
                         button_download_stop_header.Visible = true;
@@ -275,7 +274,7 @@ namespace Intel.SoftwareManager.GUI {
                         SetStatusEtaSpeed(string.Format(Resources.download_status_paused, _download.DownloadingProgress), "", "");
 
                         break;
-                    case Download.EDownloadAndInstallMode.DownloadComplete:
+                    case Download.EDownloadAndInstallMode.Downloaded:
                         button_main_action_header.Visible = true;
                         button_main_action_header.Text = Resources.download_button_install;
                         _mainActionButtonMode = EMainActionButtonMode.Install;
@@ -290,7 +289,7 @@ namespace Intel.SoftwareManager.GUI {
                         break;
                     // A queued download offers Pause and Cancel. The time remaining and speed
                     // labels are not made visible here.
-                    case Download.EDownloadAndInstallMode.DownloadingInQueue:
+                    case Download.EDownloadAndInstallMode.InDownloadQueue:
                         label_status_header.Visible = true;
                         button_download_pause_header.Visible = true;
                         button_download_stop_header.Visible = true;
@@ -306,7 +305,7 @@ namespace Intel.SoftwareManager.GUI {
                         break;
                     // The Stop button uses the cancel-install tooltip, but its click still calls
                     // CancelDownload.
-                    case Download.EDownloadAndInstallMode.InstallingInQueue:
+                    case Download.EDownloadAndInstallMode.InInstallQueue:
                         label_status_header.Visible = true;
                         button_download_stop_header.Visible = true;
                         toolTip1.SetToolTip(button_download_stop_header, Resources.download_button_cancel_install_tooltips);
@@ -369,13 +368,13 @@ namespace Intel.SoftwareManager.GUI {
                         // Write access is checked before free space, and the && means only the
                         // first failing check shows its message.
                         if (ValidateRWAccessForDownlaodFolder() && ValidateFreeDiskSpaceInDownlaodFolder()) {
-                            DownloadAndInstallManager.StartDownload(_download.UpdateMsg.DataProviderName, _download.UpdateMsg.Id, Download.EUpdateMode.OneClickUpgrade);
+                            Core.Core.DownloadAndInstallManager.StartDownload(_download.UpdateMsg.DataProviderName, _download.UpdateMsg.Id, Download.EUpdateMode.Upgrade);
                         }
                         break;
                     case EMainActionButtonMode.Install:
                         Kernel.ISMUsageInfo.AddActionUsage("update.install");
                         Kernel.ISMUsageInfo.AddOtherUsageList("install.ids", _download.UpdateMsg.Id);
-                        DownloadAndInstallManager.InstallUpdate(_download.UpdateMsg.DataProviderName, _download.UpdateMsg.Id, false);
+                        Core.Core.DownloadAndInstallManager.InstallUpdate(_download.UpdateMsg.DataProviderName, _download.UpdateMsg.Id, false);
                         break;
                 }
             }
@@ -393,7 +392,7 @@ namespace Intel.SoftwareManager.GUI {
             if (_download != null) {
                 Kernel.ISMUsageInfo.AddActionUsage("update.resume");
                 if (ValidateFreeDiskSpaceInDownlaodFolder()) {
-                    DownloadAndInstallManager.ResumeDownload(_download.UpdateMsg.DataProviderName, _download.UpdateMsg.Id);
+                    Core.Core.DownloadAndInstallManager.ResumeDownload(_download.UpdateMsg.DataProviderName, _download.UpdateMsg.Id);
                 }
             }
         }
@@ -401,14 +400,14 @@ namespace Intel.SoftwareManager.GUI {
         private void ButtonDownloadPauseClick(object sender, EventArgs e) {
             if (_download != null) {
                 Kernel.ISMUsageInfo.AddActionUsage("update.pause");
-                DownloadAndInstallManager.PauseDownload(_download.UpdateMsg.DataProviderName, _download.UpdateMsg.Id, false);
+                Core.Core.DownloadAndInstallManager.PauseDownload(_download.UpdateMsg.DataProviderName, _download.UpdateMsg.Id, false);
             }
         }
 
         private void ButtonDownloadStopClick(object sender, EventArgs e) {
             if (_download != null) {
                 Kernel.ISMUsageInfo.AddActionUsage("update.cancel");
-                DownloadAndInstallManager.CancelDownload(_download.UpdateMsg.DataProviderName, _download.UpdateMsg.Id);
+                Core.Core.DownloadAndInstallManager.CancelDownload(_download.UpdateMsg.DataProviderName, _download.UpdateMsg.Id);
             }
         }
 
@@ -418,7 +417,7 @@ namespace Intel.SoftwareManager.GUI {
                 Kernel.ISMUsageInfo.AddOtherUsageList("download.ids", _download.UpdateMsg.Id);
 
                 if (ValidateRWAccessForDownlaodFolder() && ValidateFreeDiskSpaceInDownlaodFolder()) {
-                    DownloadAndInstallManager.StartDownload(_download.UpdateMsg.DataProviderName, _download.UpdateMsg.Id, Download.EUpdateMode.DownloadOnly);
+                    Core.Core.DownloadAndInstallManager.StartDownload(_download.UpdateMsg.DataProviderName, _download.UpdateMsg.Id, Download.EUpdateMode.FullDownload);
                 }
             }
         }
@@ -467,23 +466,23 @@ namespace Intel.SoftwareManager.GUI {
                 case FileDownloader.EDownloadFinish.Canceled:
                     break;
 
-                case FileDownloader.EDownloadFinish.Fail:
+                case FileDownloader.EDownloadFinish.Error:
                     Log.LogError(string.Format("Downloading error: type='{0}', error='{1}'", _download.Downloader.ErrorType, _download.Downloader.ErrorMessage));
                     var errorDescription = "";
                     switch (_download.Downloader.ErrorType) {
-                        case FileDownloader.EErrorType.Unknown:
+                        case FileDownloader.EErrorType.ErrorUnknown:
                             errorDescription = Resources.download_error_unknown;
                             break;
-                        case FileDownloader.EErrorType.NoUpdateServerConnection:
+                        case FileDownloader.EErrorType.ErrorNoUpdateServerConnection:
                             errorDescription = Resources.download_error_no_update_server_connection;
                             break;
-                        case FileDownloader.EErrorType.WriteFileError:
+                        case FileDownloader.EErrorType.ErrorFileWrite:
                             errorDescription = Resources.download_error_file_write;
                             break;
-                        case FileDownloader.EErrorType.WriteFileErrorNoDiskSpace:
+                        case FileDownloader.EErrorType.ErrorFileWriteNoDiskSpace:
                             errorDescription = Resources.download_error_file_write_no_disk_space;
                             break;
-                        case FileDownloader.EErrorType.IncorrectCheckSum:
+                        case FileDownloader.EErrorType.ErrorIncorrectFileCheksum:
                             errorDescription = Resources.download_error_incorrect_file_cheksum;
                             break;
                     }
@@ -514,13 +513,13 @@ namespace Intel.SoftwareManager.GUI {
                 case UpdateInstaller.EInstallFinish.Success:
                 case UpdateInstaller.EInstallFinish.SuccessAndRestartSystem:
                     break;
-                case UpdateInstaller.EInstallFinish.FileNotFound:
+                case UpdateInstaller.EInstallFinish.ErrorFileNotFound:
                     // A missing installer file is reported in a message box. Other install
                     // failures go to the status label.
                     var msg = string.Format(Resources.install_update_error_file_not_found, Application.ProductName, _download.UpdateMsg.Title, _download.Installer.FileName);
                     MessageBox.Show(msg, Application.ProductName, MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
                     break;
-                case UpdateInstaller.EInstallFinish.Fail:
+                case UpdateInstaller.EInstallFinish.InstallError:
                     Log.LogError(string.Format("Installing error: error='{0}'", _download.Installer.ErrorMessage));
                     label_status.Text = string.Format(Resources.download_status_error, _download.Installer.ErrorMessage);
                     break;

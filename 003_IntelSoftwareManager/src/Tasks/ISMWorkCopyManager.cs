@@ -47,7 +47,7 @@ namespace Intel.SoftwareManager.Tasks
                 string ismLaunchDir = Application.StartupPath;
                 string ismWorkingCopyDir = GetISMWorkingCopyDir();
 
-                string ismWorkingCopyFile = ismWorkingCopyDir + @"\ism2.exe";
+                string ismWorkingCopyFile = Path.Combine(ismWorkingCopyDir, ISMExeName);
 
                 // The launch folder is always entry 0, so it wins ties with the install folders.
                 List<ISMVersionInfo> ismVersionInfoSet = new List<ISMVersionInfo>(0);
@@ -209,7 +209,7 @@ namespace Intel.SoftwareManager.Tasks
         private static string GetISMWorkingCopyDir()
         {
             string dir = Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData);
-            dir += ISMWorkingCopyPathRef;
+            dir += ISMWorkingCopyPathRef.Replace('\\', Path.DirectorySeparatorChar);
             return dir;
         }
     }

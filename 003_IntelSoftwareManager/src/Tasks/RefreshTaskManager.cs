@@ -103,7 +103,7 @@ namespace Intel.SoftwareManager.Tasks
 
         public bool CancelCheckForUpdate()
         {            
-            foreach (DataProvider dp in Core.Core.DataProviderManager.DataProviderList)
+            foreach (Core.DataProvider.DataProvider dp in Core.Core.DataProviderManager.DataProviderList)
             {
                 if (dp.IsActive)
                 {
@@ -125,13 +125,13 @@ namespace Intel.SoftwareManager.Tasks
             {
                 Log.LogWarning("RunWorkerCompleted: canceled");
                 taskResult.TaskFinishStatus = ETaskFinishStatus.Cancel;
-                taskResult.GetDataStatus = DataManager.EGetDataStatus.OK;// IGNORE                
+                taskResult.GetDataStatus = DataManager.EGetDataStatus.Success;// IGNORE                
             }
             else
             {
                 // 07.08.2009 ErrorNoProductInstalled - neither ok, nor failed
                 if (((DataManager)e.Result).GetDataStatus == DataManager.EGetDataStatus.ErrorNoProductInstalled ||
-                    ((DataManager)e.Result).GetDataStatus == DataManager.EGetDataStatus.OK)
+                    ((DataManager)e.Result).GetDataStatus == DataManager.EGetDataStatus.Success)
                 {
                     // New data replaces DefaultDataManager under a lock, after the UI links and
                     // the old data are cleared.

@@ -174,9 +174,9 @@ namespace Intel.SoftwareManager.Tasks
             _updatesNewsCount = DownloadsLogic.GetNewUpdatesCount(out notificationText);
             //get the New News count
             _newsNewsCount = NewsLogic.GetNewNewsCount();
-            _licensesSubscriptionNewsCount = LicensesLogic.GetNewLicensesCount(LicenseMsg.ELicenseType.SUBSCRIPTION);
+            _licensesSubscriptionNewsCount = LicensesLogic.GetNewLicensesCount(LicenseMsg.ELicenseType.Subscription);
             _licensesLicenseNewsCount = LicensesLogic.GetNewLicensesCount(LicenseMsg.ELicenseType.LICENSE);
-            _licensesEvaluationNewsCount = LicensesLogic.GetNewLicensesCount(LicenseMsg.ELicenseType.EVALUATION);
+            _licensesEvaluationNewsCount = LicensesLogic.GetNewLicensesCount(LicenseMsg.ELicenseType.Evaluation);
             Log.LogMessage("Number of new Updates: " + _updatesNewsCount);
             Log.LogMessage(string.Format(
                 "Number of new Licenses: {0} (Subscription: {1}, License: {2}, Evaluation: {3})",
@@ -243,10 +243,10 @@ namespace Intel.SoftwareManager.Tasks
                         // Wording moves from warning (EXPIRED3W, extend) to expired (renew) to
                         // EXPIRED12 (buy). Only EXPIRED3W shows a day count; the expired states
                         // show the long date.
-                        case LicenseMsg.ELicenseType.SUBSCRIPTION:
+                        case LicenseMsg.ELicenseType.Subscription:
                                 switch (newLicensePopupNtf.SubscriptionLicenseExpirationStatus)
                                 {
-                                    case LicenseMsg.ELicenseExpirationStatus.EXPIRED3W:
+                                    case LicenseMsg.ELicenseExpirationStatus.Warning:
                                         title = (newLicensePopupNtf.SubscriptionLicenseExpirationEndDate != DateTime.MaxValue ?
                                             string.Format(Properties.Resources.notification_title_license_subscription_warning_at, daysExpired) :
                                             Properties.Resources.notification_title_license_subscription_warning
@@ -260,7 +260,7 @@ namespace Intel.SoftwareManager.Tasks
                                             );
                                         buttonRenewId = Properties.Resources.notification_button_extend;
                                         break;
-                                    case LicenseMsg.ELicenseExpirationStatus.EXPIRED:
+                                    case LicenseMsg.ELicenseExpirationStatus.Expired:
                                         title = (newLicensePopupNtf.SubscriptionLicenseExpirationEndDate != DateTime.MaxValue ?
                                             string.Format(Properties.Resources.notification_title_license_subscription_expared_at, newLicensePopupNtf.SubscriptionLicenseExpirationEndDate.ToLongDateString()) :
                                             Properties.Resources.notification_title_license_subscription_expared
@@ -271,7 +271,7 @@ namespace Intel.SoftwareManager.Tasks
                                             Properties.Resources.notification_description_license_subscription_expared);
 										buttonRenewId = Properties.Resources.notification_button_renew;
 										break;
-                                    case LicenseMsg.ELicenseExpirationStatus.EXPIRED12:
+                                    case LicenseMsg.ELicenseExpirationStatus.Expired12MAgo:
                                         title = (newLicensePopupNtf.SubscriptionLicenseExpirationEndDate != DateTime.MaxValue ?
                                             string.Format(Properties.Resources.notification_title_license_subscription_expared_at, newLicensePopupNtf.SubscriptionLicenseExpirationEndDate.ToLongDateString()) :
                                             Properties.Resources.notification_title_license_subscription_expared
@@ -289,7 +289,7 @@ namespace Intel.SoftwareManager.Tasks
                         case LicenseMsg.ELicenseType.LICENSE:
                                 switch (newLicensePopupNtf.SubscriptionLicenseExpirationStatus)
                                 {
-                                    case LicenseMsg.ELicenseExpirationStatus.EXPIRED3W:
+                                    case LicenseMsg.ELicenseExpirationStatus.Warning:
                                         title = (newLicensePopupNtf.SubscriptionLicenseExpirationEndDate != DateTime.MaxValue ?
                                             string.Format(Properties.Resources.notification_title_license_license_warning_at, daysExpired) :
                                             Properties.Resources.notification_title_license_license_warning
@@ -322,7 +322,7 @@ namespace Intel.SoftwareManager.Tasks
 											buttonRenewId = Properties.Resources.notification_button_request_new_license;
 										}
 										break;
-                                    case LicenseMsg.ELicenseExpirationStatus.EXPIRED:
+                                    case LicenseMsg.ELicenseExpirationStatus.Expired:
                                         title = (newLicensePopupNtf.SubscriptionLicenseExpirationEndDate != DateTime.MaxValue ?
                                             string.Format(Properties.Resources.notification_title_license_license_expared_at, newLicensePopupNtf.SubscriptionLicenseExpirationEndDate.ToLongDateString()) :
                                             Properties.Resources.notification_title_license_license_expared
@@ -349,7 +349,7 @@ namespace Intel.SoftwareManager.Tasks
 											buttonRenewId = Properties.Resources.notification_button_request_new_license;
 										}
 										break;
-                                    case LicenseMsg.ELicenseExpirationStatus.EXPIRED12:
+                                    case LicenseMsg.ELicenseExpirationStatus.Expired12MAgo:
                                         title = (newLicensePopupNtf.SubscriptionLicenseExpirationEndDate != DateTime.MaxValue ?
                                             string.Format(Properties.Resources.notification_title_license_license_expared_at, newLicensePopupNtf.SubscriptionLicenseExpirationEndDate.ToLongDateString()) :
                                             Properties.Resources.notification_title_license_license_expared
@@ -419,7 +419,7 @@ namespace Intel.SoftwareManager.Tasks
                     // evaluation title and description empty.
                     switch (newLicensePopupNtf.EvaluationLicenseExpirationStatus)
                     {
-                        case LicenseMsg.ELicenseExpirationStatus.EXPIRED3W:
+                        case LicenseMsg.ELicenseExpirationStatus.Warning:
                                 title = (newLicensePopupNtf.EvaluationLicenseExpirationEndDate != DateTime.MaxValue ?
                                     string.Format(Properties.Resources.notification_title_license_evaluation_warning_at, daysExpired) : 
                                     Properties.Resources.notification_title_license_evaluation_warning
@@ -429,7 +429,7 @@ namespace Intel.SoftwareManager.Tasks
                                     newLicensePopupNtf.EvaluationProductName) : 
                                     Properties.Resources.notification_description_license_evaluation_warning);
 								break;
-                        case LicenseMsg.ELicenseExpirationStatus.EXPIRED:
+                        case LicenseMsg.ELicenseExpirationStatus.Expired:
                                 title = (newLicensePopupNtf.EvaluationLicenseExpirationEndDate != DateTime.MaxValue ?
                                     string.Format(Properties.Resources.notification_title_license_evaluation_expared_at, newLicensePopupNtf.EvaluationLicenseExpirationEndDate.ToLongDateString()) :
                                     Properties.Resources.notification_title_license_evaluation_expared
@@ -529,7 +529,7 @@ namespace Intel.SoftwareManager.Tasks
                     _popUpNotificationLicensesSubscription.ShowPopup();
                     nextNotificationGapY += _popUpNotificationLicensesSubscription.Height + gapY;
                     // One popup covers both SUBSCRIPTION and LICENSE types, so both are stamped.
-                    LicensesLogic.SetShowDateToAllLicensesForWhichWeShowPopupNotification(LicenseMsg.ELicenseType.SUBSCRIPTION);
+                    LicensesLogic.SetShowDateToAllLicensesForWhichWeShowPopupNotification(LicenseMsg.ELicenseType.Subscription);
                     LicensesLogic.SetShowDateToAllLicensesForWhichWeShowPopupNotification(LicenseMsg.ELicenseType.LICENSE);
                 }
                 if (_licensesEvaluationNewsCount > 0)
@@ -539,7 +539,7 @@ namespace Intel.SoftwareManager.Tasks
                     _popUpNotificationLicensesEvaluation.Location = pt;
                     _popUpNotificationLicensesEvaluation.ShowPopup();
                     nextNotificationGapY += _popUpNotificationLicensesEvaluation.Height + gapY;
-                    LicensesLogic.SetShowDateToAllLicensesForWhichWeShowPopupNotification(LicenseMsg.ELicenseType.EVALUATION);
+                    LicensesLogic.SetShowDateToAllLicensesForWhichWeShowPopupNotification(LicenseMsg.ELicenseType.Evaluation);
                 }
             }
         }
@@ -585,12 +585,12 @@ namespace Intel.SoftwareManager.Tasks
         /// </summary>
         private void _popUpNotificationLicensesSubscription_OnDoNotRemindMeAgain(Object sender)
         {
-            LicensesLogic.SetNotNewStatusToAllLicensesForWhichWeShowPopupNotification(LicenseMsg.ELicenseType.SUBSCRIPTION);
+            LicensesLogic.SetNotNewStatusToAllLicensesForWhichWeShowPopupNotification(LicenseMsg.ELicenseType.Subscription);
             LicensesLogic.SetNotNewStatusToAllLicensesForWhichWeShowPopupNotification(LicenseMsg.ELicenseType.LICENSE);
         }
         private void _popUpNotificationLicensesEvaluation_OnDoNotRemindMeAgain(Object sender)
         {
-            LicensesLogic.SetNotNewStatusToAllLicensesForWhichWeShowPopupNotification(LicenseMsg.ELicenseType.EVALUATION);
+            LicensesLogic.SetNotNewStatusToAllLicensesForWhichWeShowPopupNotification(LicenseMsg.ELicenseType.Evaluation);
         }
 
         /// <summary>
@@ -598,14 +598,14 @@ namespace Intel.SoftwareManager.Tasks
         /// </summary>
         private void _popUpNotificationLicensesSubscription_OnSetReadStatus(Object sender)
         {
-            LicensesLogic.SetReadStatusToAllLicensesForWhichWeShowPopupNotification(LicenseMsg.ELicenseType.SUBSCRIPTION);
+            LicensesLogic.SetReadStatusToAllLicensesForWhichWeShowPopupNotification(LicenseMsg.ELicenseType.Subscription);
             LicensesLogic.SetReadStatusToAllLicensesForWhichWeShowPopupNotification(LicenseMsg.ELicenseType.LICENSE);
             //update read status please on Licenses Tab
             InvokeOnUpdateReadStatusOnTab(TopTabPanel.TabName.Licenses);
         }
         private void _popUpNotificationLicensesEvaluation_OnSetReadStatus(Object sender)
         {
-            LicensesLogic.SetReadStatusToAllLicensesForWhichWeShowPopupNotification(LicenseMsg.ELicenseType.EVALUATION);
+            LicensesLogic.SetReadStatusToAllLicensesForWhichWeShowPopupNotification(LicenseMsg.ELicenseType.Evaluation);
             //update read status please on Licenses Tab
             InvokeOnUpdateReadStatusOnTab(TopTabPanel.TabName.Licenses);
         }
