@@ -26,10 +26,10 @@ namespace Core.Tests
             return dir;
         }
 
-        public static Process StartUpdateServer()
+        public static Process StartUpdateServer(int rate = 0)
         {
-            var server = Process.Start(new ProcessStartInfo("python3", "-m http.server 8086 --bind 127.0.0.1 --directory \"" +
-                Path.Combine(RepoRoot, "stubs/update_server") + "\"") { UseShellExecute = false, RedirectStandardError = true });
+            var server = Process.Start(new ProcessStartInfo("python3", "\"" + Path.Combine(RepoRoot, "stubs/update_server/range_server.py") +
+                "\" --port 8086 --rate " + rate) { UseShellExecute = false, RedirectStandardError = true });
             for (int i = 0; i < 100; i++)
             {
                 try { using (new TcpClient("127.0.0.1", 8086)) return server; } catch (SocketException) { Thread.Sleep(100); }
@@ -88,7 +88,7 @@ namespace Core.Tests
                 Assert.Equal(DataManager.EGetDataStatus.Success, Refresh());
                 DataManager dm = DataManager.DefaultDataManager;
                 Assert.Equal(2, dm.ListProducts.Count);
-                Assert.Equal(3, dm.ListDownload.Count);
+                Assert.Equal(4, dm.ListDownload.Count);
                 Assert.Equal(2, dm.ListNewsMsg.Count);
                 Assert.Equal(2, dm.ListLicenseMsg.Count);
 
