@@ -13,54 +13,6 @@ using CoreClass = Intel.SoftwareManager.Core.Core;
 
 namespace Core.Tests
 {
-    // Starts the update server stand-in and lays out the stand-in plug-in in a Plugins folder,
-    // as they stand beside the manager's exe.
-    public static class StandIns
-    {
-        public static readonly string RepoRoot = FindRepoRoot();
-
-        static string FindRepoRoot()
-        {
-            string dir = AppDomain.CurrentDomain.BaseDirectory;
-            while (!File.Exists(Path.Combine(dir, "IntelSoftwareManager.sln"))) dir = Path.GetDirectoryName(dir);
-            return dir;
-        }
-
-        public static Process StartUpdateServer(int rate = 0)
-        {
-            var server = Process.Start(new ProcessStartInfo("python3", "\"" + Path.Combine(RepoRoot, "stubs/update_server/range_server.py") +
-                "\" --port 8086 --rate " + rate) { UseShellExecute = false, RedirectStandardError = true });
-            for (int i = 0; i < 100; i++)
-            {
-                try { using (new TcpClient("127.0.0.1", 8086)) return server; } catch (SocketException) { Thread.Sleep(100); }
-            }
-            throw new Exception("update server stand-in did not start");
-        }
-
-        public static void Stop(Process server)
-        {
-            if (!server.HasExited) { server.Kill(); server.WaitForExit(); }
-        }
-
-        public static string LayOutPlugins(string root)
-        {
-            string folder = Path.Combine(root, "Plugins", "SampleProductLine");
-            Directory.CreateDirectory(folder);
-            foreach (string file in Directory.GetFiles(Path.Combine(RepoRoot, "stubs/DataProviderPlugin/bin/Debug")))
-                File.Copy(file, Path.Combine(folder, Path.GetFileName(file)), true);
-            return Path.GetDirectoryName(folder);
-        }
-
-        public static void InstallProductRecords(bool install)
-        {
-            string records = LocalProductDataProvider.GetDataBaseLocation(true);
-            foreach (string file in Directory.GetFiles(records, "*.ini")) File.Delete(file);
-            if (install)
-                foreach (string file in Directory.GetFiles(Path.Combine(RepoRoot, "stubs/product_records"), "*.ini"))
-                    File.Copy(file, Path.Combine(records, Path.GetFileName(file)));
-        }
-    }
-
     [Collection("core")]
     public class CoreDataJobTests
     {

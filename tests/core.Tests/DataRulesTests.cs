@@ -46,19 +46,6 @@ namespace Core.Tests
         }
     }
 
-    // Points LocalApplicationData (local store, history, product records) at a temp folder under Mono.
-    static class TestHome
-    {
-        public static readonly string Path = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "coretest_" + Guid.NewGuid().ToString("N"));
-
-        static TestHome()
-        {
-            Environment.SetEnvironmentVariable("XDG_DATA_HOME", Path);
-        }
-
-        public static void Init() { }
-    }
-
     [Collection("core")]
     public class DataRulesTests
     {
