@@ -203,6 +203,9 @@ namespace Intel.SoftwareManager
 
             // close all popups
             Kernel.SystemTrayNotificationManager.CloseAllPopups();
+            // the tray icon is removed here, on the UI thread; left to the finalizer, Mono's
+            // tray code blocks the exit
+            notifyIcon.Visible = false;
 
             // pause all download if any
             Core.Core.DownloadAndInstallManager.PauseAllDownloadsByApp();
