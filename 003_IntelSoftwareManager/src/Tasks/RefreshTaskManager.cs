@@ -148,6 +148,8 @@ namespace Intel.SoftwareManager.Tasks
                     // in place.
                     Core.Core.DownloadAndInstallManager.Initialize();
                     LocalStoreUpdater.UpdateLocalStore();
+                    // downloads paused for the refresh, or by the last exit, go on
+                    Core.Core.DownloadAndInstallManager.ResumeAllPausedByAppDownloads();
                     Log.LogMessage("RunWorkerCompleted: success");
 
                     if (((DataManager)e.Result).GetDataStatus == DataManager.EGetDataStatus.ErrorNoProductInstalled)
