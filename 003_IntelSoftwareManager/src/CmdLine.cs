@@ -241,7 +241,8 @@ namespace Intel.SoftwareManager
             {
                 sw.Name = p.Substring(1);
             }
-            else if (p.StartsWith("/"))
+            // where "/" separates folders (Mono on Linux) it starts a path, a value, not a switch
+            else if (p.StartsWith("/") && System.IO.Path.DirectorySeparatorChar != '/')
             {
                 sw.Name = p.Substring(1);
             }

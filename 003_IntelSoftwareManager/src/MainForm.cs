@@ -175,6 +175,8 @@ namespace Intel.SoftwareManager
                 // form again.
                 WindowState = FormWindowState.Minimized;
                 Hide();
+                // a hidden window is not active; Mono raises no Deactivate on Hide
+                _isActive = false;
                 // show simple notification with tip of using App
                 SystemTrayNotificationManager.SimpleNotification ntf;
                 if (Kernel.SystemTrayNotificationManager.GetNotificationAppHiddenDuringDownloading(out ntf))

@@ -72,7 +72,7 @@ namespace Manager.Tests
         [Fact]
         public void CommandLineParsesSwitchesAndRejectsBadOnes()
         {
-            var check = new CmdLine(new[] { "--action", "check", "--product_guid", "{G}", "-fnc", "/pid", "12" });
+            var check = new CmdLine(new[] { "--action", "check", "--product_guid", "{G}", "-fnc", "-pid", "12" });
             Assert.True(check.IsCmdLineCorrect);
             Assert.Equal(CmdLine.EAction.Check, check.Action);
             Assert.Equal("{G}", check.ProductGuid);

@@ -1,4 +1,6 @@
+using System.Drawing;
 using System.Windows.Forms;
+using Intel.SoftwareManager.GUI.Controls;
 
 namespace Intel.SoftwareManager.GUI
 {
@@ -30,6 +32,31 @@ namespace Intel.SoftwareManager.GUI
             AutoScaleDimensions = new System.Drawing.SizeF(6F, 13F);
             AutoScaleMode = AutoScaleMode.Font;
             BackColor = System.Drawing.Color.Transparent;
+        }
+
+        /// <summary>
+        /// A read-only grid of whole-row selection; the first column fills the width, the others
+        /// fit their cells.
+        /// </summary>
+        protected static DataGridViewEx CreateGrid(params string[] columnTitles)
+        {
+            DataGridViewEx grid = new DataGridViewEx();
+            grid.Dock = DockStyle.Fill;
+            grid.ReadOnly = true;
+            grid.AllowUserToAddRows = false;
+            grid.AllowUserToDeleteRows = false;
+            grid.AllowUserToResizeRows = false;
+            grid.RowHeadersVisible = false;
+            grid.MultiSelect = false;
+            grid.SelectionMode = DataGridViewSelectionMode.FullRowSelect;
+            grid.BackgroundColor = Color.White;
+            grid.BorderStyle = BorderStyle.None;
+            foreach (string title in columnTitles)
+            {
+                grid.Columns[grid.Columns.Add(title.ToLower(), title)].AutoSizeMode = DataGridViewAutoSizeColumnMode.AllCells;
+            }
+            grid.Columns[0].AutoSizeMode = DataGridViewAutoSizeColumnMode.Fill;
+            return grid;
         }
 
         /// <summary>

@@ -16,22 +16,7 @@ namespace Intel.SoftwareManager.GUI
 
         public TabHistory()
         {
-            _grid = new DataGridViewEx();
-            _grid.Dock = DockStyle.Fill;
-            _grid.ReadOnly = true;
-            _grid.AllowUserToAddRows = false;
-            _grid.AllowUserToDeleteRows = false;
-            _grid.AllowUserToResizeRows = false;
-            _grid.RowHeadersVisible = false;
-            _grid.SelectionMode = DataGridViewSelectionMode.FullRowSelect;
-            _grid.BackgroundColor = Color.White;
-            _grid.BorderStyle = BorderStyle.None;
-            _grid.Columns.Add("title", "Title");
-            _grid.Columns.Add("status", "Status");
-            _grid.Columns.Add("date", "Date");
-            _grid.Columns[0].AutoSizeMode = DataGridViewAutoSizeColumnMode.Fill;
-            _grid.Columns[1].AutoSizeMode = DataGridViewAutoSizeColumnMode.AllCells;
-            _grid.Columns[2].AutoSizeMode = DataGridViewAutoSizeColumnMode.AllCells;
+            _grid = CreateGrid("Title", "Status", "Date");
             Controls.Add(_grid);
 
             // MainForm loads this tab once at start; the core adds rows while downloads and

@@ -18,21 +18,7 @@ namespace Intel.SoftwareManager.GUI
 
         public TabNews()
         {
-            _grid = new DataGridViewEx();
-            _grid.Dock = DockStyle.Fill;
-            _grid.ReadOnly = true;
-            _grid.AllowUserToAddRows = false;
-            _grid.AllowUserToDeleteRows = false;
-            _grid.AllowUserToResizeRows = false;
-            _grid.RowHeadersVisible = false;
-            _grid.MultiSelect = false;
-            _grid.SelectionMode = DataGridViewSelectionMode.FullRowSelect;
-            _grid.BackgroundColor = Color.White;
-            _grid.BorderStyle = BorderStyle.None;
-            _grid.Columns.Add("title", "Title");
-            _grid.Columns.Add("date", "Date");
-            _grid.Columns[0].AutoSizeMode = DataGridViewAutoSizeColumnMode.Fill;
-            _grid.Columns[1].AutoSizeMode = DataGridViewAutoSizeColumnMode.AllCells;
+            _grid = CreateGrid("Title", "Date");
             _grid.CellClick += GridCellClick;
 
             _textBoxDescription = new TextBox();

@@ -119,7 +119,11 @@ namespace Intel.SoftwareManager.Tools
         {
             try
             {
-                Process.Start(url);
+                // Mono does not hand a URL to the desktop; xdg-open does
+                if (Environment.OSVersion.Platform == PlatformID.Unix)
+                    Process.Start("xdg-open", "\"" + url + "\"");
+                else
+                    Process.Start(url);
             }
             catch (Exception ex)
             {
