@@ -29,14 +29,12 @@ namespace Intel.SoftwareManager.GUI
         private System.ComponentModel.IContainer components;
         private Label _labelLastCheckUpdates;
         private ButtonImage _buttonRefresh;
-        private Timer _timerLastCheckUpdates;
 
         public BottomPanel()
         {
             InitializeComponent();
 
             UpdateLastCheckUpdatesLabel();
-            _timerLastCheckUpdates.Start();
         }
 
         protected override void Dispose(bool disposing)
@@ -53,7 +51,6 @@ namespace Intel.SoftwareManager.GUI
             components = new System.ComponentModel.Container();
             _labelLastCheckUpdates = new Label();
             _buttonRefresh = new ButtonImage(components);
-            _timerLastCheckUpdates = new Timer(components);
             this.SuspendLayout();
             // 
             // _labelLastCheckUpdates
@@ -73,12 +70,6 @@ namespace Intel.SoftwareManager.GUI
             _buttonRefresh.Name = "_buttonRefresh";
             _buttonRefresh.Size = new Size(20, 20);
             _buttonRefresh.Click += new EventHandler(ButtonRefreshClick);
-            // 
-            // _timerLastCheckUpdates
-            // 
-            // The label says "n minutes ago", so it is renewed every minute.
-            _timerLastCheckUpdates.Interval = 60 * 1000;
-            _timerLastCheckUpdates.Tick += new EventHandler(TimerLastCheckUpdatesTick);
             // 
             // BottomPanel
             // 
@@ -134,11 +125,6 @@ namespace Intel.SoftwareManager.GUI
         private void ButtonRefreshClick(object sender, EventArgs e)
         {
             InvokeOnRefreshButtonPressed();
-        }
-
-        private void TimerLastCheckUpdatesTick(object sender, EventArgs e)
-        {
-            UpdateLastCheckUpdatesLabel();
         }
     }
 }

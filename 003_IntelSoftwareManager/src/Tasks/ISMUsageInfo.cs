@@ -118,7 +118,7 @@ namespace Intel.SoftwareManager.Tasks
                     Log.LogWarning("The agent was not found: " + agentPath);
                     return;
                 }
-                if (Environment.OSVersion.Platform == PlatformID.Unix || Environment.OSVersion.Platform == PlatformID.MacOSX)
+                if (Environment.OSVersion.Platform == PlatformID.Unix)
                 {
                     ProcessStartInfo startInfo = new ProcessStartInfo("mono", "\"" + agentPath + "\"");
                     startInfo.UseShellExecute = false;
