@@ -632,7 +632,7 @@ namespace Intel.SoftwareManager
                     if (!tabRefreshProgress1.PerformRefreshTask(useLocalCache))
                     {
                         // A refresh that could not start is finished at once with a Failed,
-                        // ErrorInternal result, so controls are enabled and timers restarted; that
+                        // ErrorUnknown result, so controls are enabled and timers restarted; that
                         // combination keeps the progress tab on screen.
                         RefreshTaskManager.STaskResult result = new RefreshTaskManager.STaskResult();
                         result.GetDataStatus = DataManager.EGetDataStatus.ErrorUnknown;
@@ -710,7 +710,7 @@ namespace Intel.SoftwareManager
                 (result.TaskFinishStatus == RefreshTaskManager.ETaskFinishStatus.Failed
                 && result.GetDataStatus == DataManager.EGetDataStatus.Success))
             {
-                // The tab is restored on Success, Cancel, or Failed with data status Ok. None
+                // The tab is restored on Success, Cancel, or Failed with data status Success. None
                 // means nothing was selected when the refresh began, e.g. the first refresh from
                 // Load with the designer default, so Downloads is shown.
                 if (_selectedTab == TopTabPanel.TabName.None)

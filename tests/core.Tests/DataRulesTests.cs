@@ -4,6 +4,7 @@ using System.ComponentModel;
 using System.Linq;
 using Intel.SoftwareManager.Core.Data;
 using Intel.SoftwareManager.Core.DataProvider.DataParser;
+using Intel.SoftwareManager.Core.Downloader;
 using Intel.SoftwareManager.Core.LocalStore;
 using Intel.SoftwareManager.DataProvider.Interface;
 using Xunit;
@@ -127,6 +128,14 @@ namespace Core.Tests
             {
                 CoreClass.MaxHistoryRecordsNumber = max;
             }
+        }
+
+        // the Downloads row shows the time left with the bytes received and the size
+        [Fact]
+        public void TimeLeftTextCarriesTheReceivedAndTotalSize()
+        {
+            Assert.Equal("12 sec (2.1 Kb of 6.5 Kb)", new FileDownloader.DownloadProgressEventArgs(6656, 2150, 32, 375, 12).ETAString());
+            Assert.Equal("2 min 5 sec (512 B of 1.5 Mb)", new FileDownloader.DownloadProgressEventArgs(1572864, 512, 0, 12000, 125).ETAString());
         }
 
         [Fact]

@@ -66,7 +66,7 @@ namespace Core.Tests
         {
             var history = LocalStoreDataManager.Default.DataSetHistory.History;
             WaitFor(() => history.Rows.Count == rows.Length);
-            Assert.Equal(rows, history.Select(r => r.title + ": " + r.status));
+            Assert.Equal(rows, history.Select(r => string.Format(r.status, r.title)));
         }
 
         [Fact]
@@ -74,12 +74,12 @@ namespace Core.Tests
         {
             Download download = Get(Suite);
             CoreClass.DownloadAndInstallManager.StartDownload(Provider, Suite, Download.EUpdateMode.FullDownload);
-            WaitForHistory("Sample Compiler Suite 1.1: Downloaded");
+            WaitForHistory("Sample Compiler Suite 1.1 downloaded");
             Assert.Equal(Download.EDownloadAndInstallMode.Downloaded, download.DownloadAndInstallMode);
             Assert.Equal(File.ReadAllBytes(Path.Combine(Payloads, "sample_compiler_suite_1.1.exe")), File.ReadAllBytes(download.DownloadLocalFile));
 
             CoreClass.DownloadAndInstallManager.InstallUpdate(Provider, Suite, false);
-            WaitForHistory("Sample Compiler Suite 1.1: Downloaded", "Sample Compiler Suite 1.1: Installed");
+            WaitForHistory("Sample Compiler Suite 1.1 downloaded", "Sample Compiler Suite 1.1 installed");
             Assert.Equal(Download.EDownloadAndInstallMode.Installed, download.DownloadAndInstallMode);
         }
 
@@ -88,7 +88,7 @@ namespace Core.Tests
         {
             Download download = Get(Update1);
             CoreClass.DownloadAndInstallManager.StartDownload(Provider, Update1, Download.EUpdateMode.Upgrade);
-            WaitForHistory("Sample Compiler Suite 1.1 Update 1: Downloaded", "Sample Compiler Suite 1.1 Update 1: Installed");
+            WaitForHistory("Sample Compiler Suite 1.1 Update 1 downloaded", "Sample Compiler Suite 1.1 Update 1 installed");
 
             string image = download.GetOnLineInstallerDownlaodFolder();
             foreach (string name in new[] { "setup.exe", "components.txt" })
@@ -108,7 +108,7 @@ namespace Core.Tests
                 CoreClass.DownloadAndInstallManager.StartDownload(Provider, Docs, Download.EUpdateMode.FullDownload);
                 Assert.Equal(Download.EDownloadAndInstallMode.InDownloadQueue, Get(Docs).DownloadAndInstallMode);
 
-                WaitForHistory("Sample Compiler Suite 1.1: Downloaded", "Sample Compiler Suite 1.1 Documentation Pack: Downloaded");
+                WaitForHistory("Sample Compiler Suite 1.1 downloaded", "Sample Compiler Suite 1.1 Documentation Pack downloaded");
             }
             finally
             {
@@ -127,7 +127,7 @@ namespace Core.Tests
             download.DownloadAndInstallMode = Download.EDownloadAndInstallMode.Paused;
 
             CoreClass.DownloadAndInstallManager.ResumeDownload(Provider, Suite);
-            WaitForHistory("Sample Compiler Suite 1.1: Downloaded");
+            WaitForHistory("Sample Compiler Suite 1.1 downloaded");
             Assert.Equal(payload, File.ReadAllBytes(download.DownloadLocalFile));
         }
 

@@ -1,7 +1,10 @@
 using System;
 using System.Collections.Generic;
+using System.ComponentModel;
 using System.Diagnostics;
+using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
 using Core.Tests;
@@ -66,6 +69,48 @@ namespace Manager.Tests
             {
                 StandIns.Stop(server);
                 if (Kernel.MainForm != null) Kernel.MainForm.Dispose();
+            }
+        }
+
+        // A refresh pauses the downloads; a cancelled one hands them back as a successful one does.
+        [Fact]
+        public void DownloadsGoOnAfterACancelledRefresh()
+        {
+            StandIns.InstallProductRecords(true);
+            Process server = StandIns.StartUpdateServer(3000);
+            try
+            {
+                Assert.True(Intel.SoftwareManager.Core.Core.DataProviderManager.LoadDataProviders(StandIns.LayOutPlugins(TestHome.Path)));
+                Intel.SoftwareManager.Core.Core.DataProviderManager.InitializeDataProviders();
+                Intel.SoftwareManager.Core.Core.DefaultDownloadLocation = Path.Combine(TestHome.Path, "Downloads");
+                // no window pumps messages here, so the worker completes on the thread pool, and the
+                // windows that earlier tests disposed are unsubscribed from the core's managers
+                SynchronizationContext.SetSynchronizationContext(new SynchronizationContext());
+                foreach (object manager in new object[] { Intel.SoftwareManager.Core.Core.DownloadAndInstallManager, Intel.SoftwareManager.Core.Core.OverallProgressManager })
+                    foreach (FieldInfo field in manager.GetType().GetFields(BindingFlags.Instance | BindingFlags.NonPublic).Where(f => typeof(Delegate).IsAssignableFrom(f.FieldType)))
+                        field.SetValue(manager, null);
+                var dm = new DataManager();
+                dm.GetAllData(null, new DoWorkEventArgs(null), false);
+                DataManager.DefaultDataManager = dm;
+                Download download = dm.ListDownload.First(d => d.UpdateMsg.Title == "Sample Compiler Suite 1.1");
+                Intel.SoftwareManager.Core.Core.DownloadAndInstallManager.StartDownload(download.UpdateMsg.DataProviderName, download.UpdateMsg.Id, Download.EUpdateMode.FullDownload);
+
+                RefreshTaskManager.STaskResult? result = null;
+                var refresh = new RefreshTaskManager();
+                refresh.OnRefreshTaskFinished += r => result = r;
+                Assert.True(refresh.PerformCheckForUpdate(false));
+                Assert.Equal(Download.EDownloadAndInstallMode.PausedByApp, download.DownloadAndInstallMode);
+                refresh.CancelCheckForUpdate();
+                for (DateTime until = DateTime.Now.AddSeconds(30); result == null && DateTime.Now < until; Thread.Sleep(20)) { }
+
+                Assert.Equal(RefreshTaskManager.ETaskFinishStatus.Cancel, result.Value.TaskFinishStatus);
+                Assert.Equal(Download.EDownloadAndInstallMode.Downloading, download.DownloadAndInstallMode);
+                Intel.SoftwareManager.Core.Core.DownloadAndInstallManager.CancelDownload(download.UpdateMsg.DataProviderName, download.UpdateMsg.Id);
+            }
+            finally
+            {
+                StandIns.Stop(server);
+                DataManager.DefaultDataManager = new DataManager();
             }
         }
 

@@ -121,11 +121,8 @@ namespace Manager.Tests
             Assert.False(File.Exists(from));
             Assert.Equal("payload", File.ReadAllText(to));
 
-            // a process of the agent's name (a copy of sleep: under Mono the agent itself runs as "mono")
-            string agent = Path.Combine(TestHome.Path, "intelremotemonagent");
-            File.Copy("/bin/sleep", agent);
-            Process.Start("chmod", "+x \"" + agent + "\"").WaitForExit();
-            Process p = Process.Start(agent, "60");
+            // a process that runs the agent's exe, as "mono intelremotemonagent.exe" does
+            Process p = Process.Start("python3", "-c \"import time; time.sleep(60)\" \"" + Path.Combine(TestHome.Path, "intelremotemonagent.exe") + "\"");
             CmdLineActionManager.CloseAllInstances(false);
             Assert.False(p.WaitForExit(500));
             CmdLineActionManager.CloseAllInstances(true);

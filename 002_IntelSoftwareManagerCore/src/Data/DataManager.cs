@@ -410,9 +410,9 @@ namespace Intel.SoftwareManager.Core.Data
                 if (licensesRow != null && (int) licenseMsg.LicenseType == licensesRow.license_type)
                 {
                     licenseExpirationStatusOld = (LicenseMsg.ELicenseExpirationStatus) licensesRow.license_expiration_status;
-                    // The popup is suppressed only when the licence is still in the same expired
-                    // state as already stored. A change into an expired state still shows the
-                    // popup.
+                    // With the stored status unchanged, the popup is suppressed for an expired
+                    // licence, and for any status already dismissed or shown today. A change of
+                    // status still shows the popup.
                     if (licenseMsg.LicenseExpirationStatus == licenseExpirationStatusOld)
                     {
                         if (licenseExpirationStatusOld == LicenseMsg.ELicenseExpirationStatus.Expired ||

@@ -111,8 +111,8 @@ namespace Intel.SoftwareManager.Core.Data
         /// <summary>
         /// Builds the localized expiry text from the licence type and expiry status. Each branch
         /// uses the dated resource string when an end date exists and the undated one when the end
-        /// date is still DateTime.MaxValue. Unknown status, and Expired12MAgo for evaluations,
-        /// leave the text empty.
+        /// date is still DateTime.MaxValue. Unknown status, Expired12MAgo for evaluations, and the
+        /// LICENSE type leave the text empty.
         /// </summary>
         public string GetLicenseExpirationEndDateString()
         {

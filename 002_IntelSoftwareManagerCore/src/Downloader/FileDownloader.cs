@@ -75,10 +75,12 @@ namespace Intel.SoftwareManager.Core.Downloader
                 if (_eta != 0)
                 {
                     TimeSpan ts = new TimeSpan(0, 0, (int) _eta);
+                    string received = Tools.Tools.ConvertBytesToGMKstring(_bytesReceived);
+                    string total = Tools.Tools.ConvertBytesToGMKstring(_totalBytesToReceive);
                     if (ts.TotalMinutes <= 1)
-                        szS = String.Format(Resources.eta_sec, ts.Seconds);
+                        szS = String.Format(Resources.eta_sec, ts.Seconds, received, total);
                     else if (ts.TotalHours <= 1)
-                        szS = String.Format(Resources.eta_min_sec, ts.Minutes, ts.Seconds);
+                        szS = String.Format(Resources.eta_min_sec, ts.Minutes, ts.Seconds, received, total);
                     else if (ts.TotalDays <= 1)
                         szS = ts.ToString();
                 }

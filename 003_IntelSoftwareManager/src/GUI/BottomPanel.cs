@@ -29,12 +29,14 @@ namespace Intel.SoftwareManager.GUI
         private System.ComponentModel.IContainer components;
         private Label _labelLastCheckUpdates;
         private ButtonImage _buttonRefresh;
+        private Timer _timerLastCheckUpdates;
 
         public BottomPanel()
         {
             InitializeComponent();
 
             UpdateLastCheckUpdatesLabel();
+            _timerLastCheckUpdates.Start();
         }
 
         protected override void Dispose(bool disposing)
@@ -51,6 +53,7 @@ namespace Intel.SoftwareManager.GUI
             components = new System.ComponentModel.Container();
             _labelLastCheckUpdates = new Label();
             _buttonRefresh = new ButtonImage(components);
+            _timerLastCheckUpdates = new Timer(components);
             this.SuspendLayout();
             // 
             // _labelLastCheckUpdates
@@ -71,6 +74,12 @@ namespace Intel.SoftwareManager.GUI
             _buttonRefresh.Size = new Size(20, 20);
             _buttonRefresh.Click += new EventHandler(ButtonRefreshClick);
             // 
+            // _timerLastCheckUpdates
+            // 
+            // The label says "n minutes ago", so it is renewed every minute.
+            _timerLastCheckUpdates.Interval = 60 * 1000;
+            _timerLastCheckUpdates.Tick += new EventHandler(TimerLastCheckUpdatesTick);
+            // 
             // BottomPanel
             // 
             // The Fill label is added first so that the Right button is docked before it.
@@ -82,12 +91,12 @@ namespace Intel.SoftwareManager.GUI
         }
 
         /// <summary>
-        /// Shows how long ago UserConfig.Default.LastCheckForUpdateDate was; DateTime.MinValue
+        /// Shows how long ago UserConfig.Default.LastSuccessfulCheckForUpdateDate was; DateTime.MinValue
         /// (never checked) leaves the label empty.
         /// </summary>
         public void UpdateLastCheckUpdatesLabel()
         {
-            DateTime lastCheck = UserConfig.Default.LastCheckForUpdateDate;
+            DateTime lastCheck = UserConfig.Default.LastSuccessfulCheckForUpdateDate;
             if (lastCheck == DateTime.MinValue)
             {
                 _labelLastCheckUpdates.Text = "";
@@ -125,6 +134,11 @@ namespace Intel.SoftwareManager.GUI
         private void ButtonRefreshClick(object sender, EventArgs e)
         {
             InvokeOnRefreshButtonPressed();
+        }
+
+        private void TimerLastCheckUpdatesTick(object sender, EventArgs e)
+        {
+            UpdateLastCheckUpdatesLabel();
         }
     }
 }

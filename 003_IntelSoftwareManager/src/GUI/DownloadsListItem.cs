@@ -256,8 +256,8 @@ namespace Intel.SoftwareManager.GUI {
                         }
                         break;
                     case Download.EDownloadAndInstallMode.Paused:
-                    // A background download is shown like a paused one, with Resume offered
-                    // instead of Pause.
+                    // A download paused by the app (for a refresh or at exit) is shown like a
+                    // paused one, with Resume offered instead of Pause.
                     case Download.EDownloadAndInstallMode.PausedByApp:
                         label_status_header.Visible = true;
                         button_download_resume_header.Visible = true;
@@ -520,6 +520,7 @@ namespace Intel.SoftwareManager.GUI {
                     MessageBox.Show(msg, Application.ProductName, MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
                     break;
                 case UpdateInstaller.EInstallFinish.InstallError:
+                case UpdateInstaller.EInstallFinish.Error:
                     Log.LogError(string.Format("Installing error: error='{0}'", _download.Installer.ErrorMessage));
                     label_status.Text = string.Format(Resources.download_status_error, _download.Installer.ErrorMessage);
                     break;

@@ -16,7 +16,7 @@ namespace Intel.SoftwareManager.GUI
 
         public TabHistory()
         {
-            _grid = CreateGrid("Title", "Status", "Date");
+            _grid = CreateGrid("Status", "Date");
             Controls.Add(_grid);
 
             // MainForm loads this tab once at start; the core adds rows while downloads and
@@ -32,7 +32,8 @@ namespace Intel.SoftwareManager.GUI
             for (int i = history.Rows.Count - 1; i >= 0; i--)
             {
                 DataSetHistory.HistoryRow row = (DataSetHistory.HistoryRow)history.Rows[i];
-                _grid.Rows.Add(row.title, row.status, row.date.ToString("g"));
+                // The core stores the status text with a place for the title, e.g. "{0} installed".
+                _grid.Rows.Add(string.Format(row.status, row.title), row.date.ToString("g"));
             }
             _grid.ClearSelection();
         }

@@ -8,7 +8,8 @@ namespace Intel.SoftwareManager.GUI
 {
     /// <summary>
     /// How and when to check for updates, where downloads go and which popups show. Every change
-    /// goes straight to UserConfig and raises OnSettingsChanged; MainForm saves UserConfig.
+    /// goes straight to UserConfig and raises OnSettingsChanged; UserConfig is saved when a
+    /// refresh ends and at exit.
     /// </summary>
     public class TabSettings : TabBase
     {
@@ -75,7 +76,7 @@ namespace Intel.SoftwareManager.GUI
 
             TableLayoutPanel tablePopups = NewTable(1);
             _checkBoxPopupUpdates = new CheckBox();
-            _checkBoxPopupUpdates.Text = "Show a popup when new updates or news are found";
+            _checkBoxPopupUpdates.Text = "Show a popup when new updates are found";
             _checkBoxPopupUpdates.AutoSize = true;
             _checkBoxPopupUpdates.CheckedChanged += CheckBoxPopupCheckedChanged;
             _checkBoxPopupLicenses = new CheckBox();

@@ -66,11 +66,16 @@ namespace Intel.SoftwareManager.Tasks
                             {
                                 foreach (KeyValuePair<string, int> component in ev.Value)
                                 {
-                                    rmdb.DBExecuteNonQuery(sql, trsn,
+                                    // DBExecuteNonQuery logs its own error and returns false;
+                                    // the throw rolls back and keeps the counts
+                                    if (!rmdb.DBExecuteNonQuery(sql, trsn,
                                         new SQLiteParameter("@product_id", UsageProductId),
                                         new SQLiteParameter("@event_id", ev.Key),
                                         new SQLiteParameter("@component_id", component.Key),
-                                        new SQLiteParameter("@count", component.Value));
+                                        new SQLiteParameter("@count", component.Value)))
+                                    {
+                                        throw new InvalidOperationException("the usage row " + ev.Key + " was not written");
+                                    }
                                 }
                             }
                             trsn.Commit();

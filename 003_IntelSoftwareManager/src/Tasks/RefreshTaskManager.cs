@@ -115,7 +115,7 @@ namespace Intel.SoftwareManager.Tasks
         }
 
         /// <summary>
-        /// When cancelled, e.Result is not read and GetDataStatus OK is only a placeholder.
+        /// When cancelled, e.Result is not read and GetDataStatus Success is only a placeholder.
         /// </summary>
         void WorkerRunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
         {
@@ -148,8 +148,6 @@ namespace Intel.SoftwareManager.Tasks
                     // in place.
                     Core.Core.DownloadAndInstallManager.Initialize();
                     LocalStoreUpdater.UpdateLocalStore();
-                    // downloads paused for the refresh, or by the last exit, go on
-                    Core.Core.DownloadAndInstallManager.ResumeAllPausedByAppDownloads();
                     Log.LogMessage("RunWorkerCompleted: success");
 
                     if (((DataManager)e.Result).GetDataStatus == DataManager.EGetDataStatus.ErrorNoProductInstalled)
@@ -175,6 +173,8 @@ namespace Intel.SoftwareManager.Tasks
                 }
             }
 
+            // downloads paused for the refresh, or by the last exit, go on whatever way it ended
+            Core.Core.DownloadAndInstallManager.ResumeAllPausedByAppDownloads();
             Log.LogMessage(string.Format("##### Final Status: {0}, {1}", taskResult.TaskFinishStatus, taskResult.GetDataStatus));
             // The event is raised before the handle is set and the status drops to Stopped, so
             // handlers still see the task in progress.

@@ -240,8 +240,8 @@ namespace Intel.SoftwareManager.Tasks
                     switch (newLicensePopupNtf.SubscriptionLicenseType)
                     {
                         #region SUBSCRIPTION license type
-                        // Wording moves from warning (EXPIRED3W, extend) to expired (renew) to
-                        // EXPIRED12 (buy). Only EXPIRED3W shows a day count; the expired states
+                        // Wording moves from Warning (extend) to Expired (renew) to
+                        // Expired12MAgo (buy). Only Warning shows a day count; the expired states
                         // show the long date.
                         case LicenseMsg.ELicenseType.Subscription:
                                 switch (newLicensePopupNtf.SubscriptionLicenseExpirationStatus)
@@ -415,7 +415,7 @@ namespace Intel.SoftwareManager.Tasks
                     // day count and the undated title is used.
                     if(newLicensePopupNtf.EvaluationLicenseExpirationEndDate != DateTime.MaxValue)
                         daysExpired = System.Convert.ToInt32(newLicensePopupNtf.EvaluationLicenseExpirationEndDate.Subtract(System.DateTime.Now.Date).TotalDays);
-                    // Only EXPIRED3W and EXPIRED are handled. Any other status leaves the
+                    // Only Warning and Expired are handled. Any other status leaves the
                     // evaluation title and description empty.
                     switch (newLicensePopupNtf.EvaluationLicenseExpirationStatus)
                     {

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.ComponentModel;
 using System.Diagnostics;
 using System.IO;
@@ -98,10 +99,34 @@ namespace Intel.SoftwareManager.Tools
 
         /// <summary>
         /// Kills every process of that name (the exe name without ".exe"); failures are logged.
+        /// On Unix a program run as "mono NAME.exe" is named after mono, so the command lines
+        /// are read too.
         /// </summary>
         public static void KillAllProcessByName(string processName)
         {
-            foreach (Process process in Process.GetProcessesByName(processName))
+            List<Process> processes = new List<Process>(Process.GetProcessesByName(processName));
+            if (Environment.OSVersion.Platform == PlatformID.Unix)
+            {
+                foreach (Process process in Process.GetProcesses())
+                {
+                    try
+                    {
+                        foreach (string arg in File.ReadAllText("/proc/" + process.Id + "/cmdline").Split('\0'))
+                        {
+                            if (string.Equals(Path.GetFileName(arg), processName + ".exe", StringComparison.OrdinalIgnoreCase))
+                            {
+                                processes.Add(process);
+                                break;
+                            }
+                        }
+                    }
+                    catch (Exception)
+                    {
+                        // the process ended meanwhile
+                    }
+                }
+            }
+            foreach (Process process in processes)
             {
                 try
                 {

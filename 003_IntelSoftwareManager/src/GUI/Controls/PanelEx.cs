@@ -9,11 +9,6 @@ namespace Intel.SoftwareManager.GUI.Controls
     /// </summary>
     public class PanelEx : Panel
     {
-        public PanelEx()
-        {
-            Init();
-        }
-
         public PanelEx( IContainer container )
         {
             container.Add( this );
