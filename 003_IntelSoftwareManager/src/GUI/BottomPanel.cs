@@ -91,8 +91,8 @@ namespace Intel.SoftwareManager.GUI
         }
 
         /// <summary>
-        /// Shows how long ago UserConfig.Default.LastSuccessfulCheckForUpdateDate was; DateTime.MinValue
-        /// (never checked) leaves the label empty.
+        /// Shows how long ago UserConfig.Default.LastSuccessfulCheckForUpdateDate was;
+        /// DateTime.MinValue (never checked) leaves the label empty.
         /// </summary>
         public void UpdateLastCheckUpdatesLabel()
         {
