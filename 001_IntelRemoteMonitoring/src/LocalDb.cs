@@ -242,8 +242,9 @@ namespace Intel.RemoteMonitoring
         //load DB options
         public bool LoadRMOptions()
         {
-            // Returns false only when the options table is missing or empty. In every other case
-            // it ends up true.
+            // Returns false when the options table is missing or empty, or when the database
+            // cannot be reopened writable to replace the placeholder id. In every other case it
+            // ends up true.
             bool ret = false;
             DataSet ds;
             string sql;
@@ -299,9 +300,8 @@ namespace Intel.RemoteMonitoring
                     }
                     else//OpenDb(false)
                     {
-                        // This assignment is overwritten at line 538, so a failed reopen still
-                        // returns true and keeps the placeholder id.
-                        ret = false;
+                        // The connection is closed now and the id is still the placeholder.
+                        return false;
                     }
                 }//if (user_id == "{00000000-0000-0000-0000-000000000001}")
 

@@ -774,7 +774,7 @@ namespace Intel.SoftwareManager
                     }
                 }
             }
-            timer_refresh.Start();
+            ConfigureRefreshTimer();
             timer_refresh_licenses.Start();
         }
 

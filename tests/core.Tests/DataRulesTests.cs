@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
-using System.ComponentModel;
 using System.Linq;
+using System.Threading;
 using Intel.SoftwareManager.Core.Data;
 using Intel.SoftwareManager.Core.DataProvider.DataParser;
 using Intel.SoftwareManager.Core.Downloader;
@@ -12,41 +12,6 @@ using CoreClass = Intel.SoftwareManager.Core.Core;
 
 namespace Core.Tests
 {
-    // A provider with given answers, registered in the core's provider list the way
-    // LoadDataProviders registers a loaded plug-in.
-    class FakeProvider : IDataProviderPlugin
-    {
-        public string Name { get; set; }
-        public EGetDataError ListError = EGetDataError.ErrorNone;
-        public EGetDataError DataError = EGetDataError.ErrorNone;
-        public string ListXml = "<root><format>1.0</format><product><id>P1</id><name>Product</name><version>1.0</version></product></root>";
-        public string DataXml = "<root><format>1.0</format></root>";
-
-        public Version Version { get { return new Version(1, 0); } }
-        public bool ValidateISMVersion(Version ismVersion) { return true; }
-        public void Initialize() { }
-        public EGetDataError GetProductList(out string xml, bool useLocalCache) { xml = ListError == EGetDataError.ErrorZeroProductsInstalled ? "" : ListXml; return ListError; }
-        public EGetDataError GetDataByProduct(string productId, out string xml, bool licensesOnly, bool useLocalCache) { xml = DataXml; return DataError; }
-        public bool ValidateDownloadedUpdate(string fileName, string checksum, out string errorMessage) { errorMessage = ""; return true; }
-        public bool ActivateProduct(string licenseId) { return false; }
-        public void CancelCurrentActionAsync() { }
-
-        public static DataManager GetAllData(params FakeProvider[] providers)
-        {
-            CoreClass.DataProviderManager.DataProviderList.Clear();
-            foreach (FakeProvider p in providers)
-            {
-                var dp = new Intel.SoftwareManager.Core.DataProvider.DataProvider(p.Name);
-                dp.DataProviderPlugin = p;
-                dp.IsActive = true;
-                CoreClass.DataProviderManager.DataProviderList.Add(dp);
-            }
-            var dm = new DataManager();
-            dm.GetAllData(null, new DoWorkEventArgs(null), false);
-            return dm;
-        }
-    }
-
     [Collection("core")]
     public class DataRulesTests
     {
@@ -84,6 +49,27 @@ namespace Core.Tests
 
             Assert.Equal(new[] { "U2", "U1", "U3", "U4" }, list.Select(d => d.UpdateMsg.Id));
             Assert.Equal(new[] { 0, 0, 1, 0 }, list.Select(d => d.UpdateMsg.HierarchyLevel));
+
+            // related lists that loop back below a root end the levels instead of the refresh
+            p.DataXml = "<root><format>1.0</format>" + Update("U1", "Root", "U2") + Update("U2", "Child", "U3") + Update("U3", "Grandchild", "U2") + "</root>";
+            DataManager looped = null;
+            var refresh = new Thread(() => looped = FakeProvider.GetAllData(p)) { IsBackground = true };
+            refresh.Start();
+            Assert.True(refresh.Join(10000));
+            Assert.Equal(new[] { 0, 1, 2 }, looped.ListDownload.Select(d => d.UpdateMsg.HierarchyLevel));
+        }
+
+        [Fact]
+        public void LicenceRefreshAsksEachProviderForItsOwnProducts()
+        {
+            string licence = "<root><format>1.0</format><license><id>L</id><title>Licence</title></license></root>";
+            var a = new FakeProvider { Name = "A", DataXml = licence };
+            var b = new FakeProvider { Name = "B", DataXml = licence, ListXml = a.ListXml.Replace("P1", "P2") };
+            DataManager dm = FakeProvider.GetAllData(a, b);
+            Assert.Equal(2, dm.ListLicenseMsg.Count);
+
+            Assert.True(dm.UpdateLicenceMessages());
+            Assert.Equal(new[] { "A P1", "B P2" }, dm.ListLicenseMsg.Select(l => l.DataProviderName + " " + l.ProductId).OrderBy(s => s));
         }
 
         [Fact]

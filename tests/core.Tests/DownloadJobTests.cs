@@ -3,6 +3,7 @@ using System.ComponentModel;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
+using System.Net;
 using System.Threading;
 using Intel.SoftwareManager.Core.Data;
 using Intel.SoftwareManager.Core.Downloader;
@@ -142,6 +143,61 @@ namespace Core.Tests
             WaitFor(() => stored.FindBydata_providerupdate_id(Provider, Docs).download_and_install_mode == (int)Download.EDownloadAndInstallMode.Error);
             Assert.Equal(FileDownloader.EErrorType.ErrorIncorrectFileCheksum, download.Downloader.ErrorType);
             Assert.Empty(LocalStoreDataManager.Default.DataSetHistory.History);
+
+            // with its provider no longer active, nothing can check the file, so it is not taken
+            CoreClass.DataProviderManager.DataProviderList.Single().IsActive = false;
+            CoreClass.DownloadAndInstallManager.StartDownload(Provider, Suite, Download.EUpdateMode.FullDownload);
+            WaitFor(() => stored.FindBydata_providerupdate_id(Provider, Suite).download_and_install_mode == (int)Download.EDownloadAndInstallMode.Error);
+            Assert.Empty(LocalStoreDataManager.Default.DataSetHistory.History);
+        }
+
+        // a server that answers a resume's Range with the whole file, or sends a file with no length
+        [Fact]
+        public void ServersThatIgnoreRangesOrSendNoLengthGiveTheWholeFile()
+        {
+            byte[] payload = File.ReadAllBytes(Path.Combine(Payloads, "sample_compiler_suite_1.1.exe"));
+            var listener = new HttpListener();
+            listener.Prefixes.Add("http://127.0.0.1:8087/");
+            listener.Start();
+            new Thread(() =>
+            {
+                try
+                {
+                    while (true)
+                    {
+                        HttpListenerContext c = listener.GetContext();
+                        c.Response.SendChunked = c.Request.Url.AbsolutePath == "/chunked";
+                        if (!c.Response.SendChunked) c.Response.ContentLength64 = payload.Length;
+                        c.Response.OutputStream.Write(payload, 0, payload.Length);
+                        c.Response.Close();
+                    }
+                }
+                catch (Exception) { }
+            }) { IsBackground = true }.Start();
+            try
+            {
+                string resumed = Path.Combine(TestHome.Path, "resumed.exe"), unsized = Path.Combine(TestHome.Path, "unsized.exe");
+                File.WriteAllBytes(resumed, payload.Take(4000).ToArray());
+                Assert.Equal(FileDownloader.EDownloadFinish.Success, Fetch("http://127.0.0.1:8087/whole", resumed));
+                Assert.Equal(payload, File.ReadAllBytes(resumed));
+                Assert.Equal(FileDownloader.EDownloadFinish.Success, Fetch("http://127.0.0.1:8087/chunked", unsized));
+                Assert.Equal(payload, File.ReadAllBytes(unsized));
+            }
+            finally
+            {
+                listener.Stop();
+            }
+        }
+
+        static FileDownloader.EDownloadFinish Fetch(string url, string fileName)
+        {
+            var downloader = new FileDownloader { DownloadURL = url, DownloadFileName = fileName };
+            var status = FileDownloader.EDownloadFinish.Canceled;
+            var finished = new ManualResetEvent(false);
+            downloader.OnDownloadFinished += s => { status = s; finished.Set(); };
+            downloader.StartDownload();
+            Assert.True(finished.WaitOne(30000));
+            return status;
         }
 
         [Fact]

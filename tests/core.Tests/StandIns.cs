@@ -1,9 +1,13 @@
 using System;
+using System.ComponentModel;
 using System.Diagnostics;
 using System.IO;
 using System.Net.Sockets;
 using System.Threading;
 using Intel.RemoteMonitoring.ism.irc;
+using Intel.SoftwareManager.Core.Data;
+using Intel.SoftwareManager.DataProvider.Interface;
+using CoreClass = Intel.SoftwareManager.Core.Core;
 
 namespace Core.Tests
 {
@@ -65,6 +69,42 @@ namespace Core.Tests
             if (install)
                 foreach (string file in Directory.GetFiles(Path.Combine(RepoRoot, "stubs/product_records"), "*.ini"))
                     File.Copy(file, Path.Combine(records, Path.GetFileName(file)));
+        }
+    }
+
+    // A provider with given answers, registered in the core's provider list the way
+    // LoadDataProviders registers a loaded plug-in.
+    public class FakeProvider : IDataProviderPlugin
+    {
+        public string Name { get; set; }
+        public EGetDataError ListError = EGetDataError.ErrorNone;
+        public EGetDataError DataError = EGetDataError.ErrorNone;
+        public string ListXml = "<root><format>1.0</format><product><id>P1</id><name>Product</name><version>1.0</version></product></root>";
+        public string DataXml = "<root><format>1.0</format></root>";
+        public bool Throws;
+
+        public Version Version { get { return new Version(1, 0); } }
+        public bool ValidateISMVersion(Version ismVersion) { return true; }
+        public void Initialize() { }
+        public EGetDataError GetProductList(out string xml, bool useLocalCache) { if (Throws) throw new InvalidOperationException("plug-in failed"); xml = ListError == EGetDataError.ErrorZeroProductsInstalled ? "" : ListXml; return ListError; }
+        public EGetDataError GetDataByProduct(string productId, out string xml, bool licensesOnly, bool useLocalCache) { xml = DataXml; return DataError; }
+        public bool ValidateDownloadedUpdate(string fileName, string checksum, out string errorMessage) { errorMessage = ""; return true; }
+        public bool ActivateProduct(string licenseId) { return false; }
+        public void CancelCurrentActionAsync() { }
+
+        public static DataManager GetAllData(params FakeProvider[] providers)
+        {
+            CoreClass.DataProviderManager.DataProviderList.Clear();
+            foreach (FakeProvider p in providers)
+            {
+                var dp = new Intel.SoftwareManager.Core.DataProvider.DataProvider(p.Name);
+                dp.DataProviderPlugin = p;
+                dp.IsActive = true;
+                CoreClass.DataProviderManager.DataProviderList.Add(dp);
+            }
+            var dm = new DataManager();
+            dm.GetAllData(null, new DoWorkEventArgs(null), false);
+            return dm;
         }
     }
 }

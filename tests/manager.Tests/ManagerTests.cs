@@ -77,7 +77,7 @@ namespace Manager.Tests
         public void DownloadsGoOnAfterACancelledRefresh()
         {
             StandIns.InstallProductRecords(true);
-            Process server = StandIns.StartUpdateServer(3000);
+            Process server = StandIns.StartUpdateServer(1000);
             try
             {
                 Assert.True(Intel.SoftwareManager.Core.Core.DataProviderManager.LoadDataProviders(StandIns.LayOutPlugins(TestHome.Path)));
@@ -104,6 +104,14 @@ namespace Manager.Tests
                 for (DateTime until = DateTime.Now.AddSeconds(30); result == null && DateTime.Now < until; Thread.Sleep(20)) { }
 
                 Assert.Equal(RefreshTaskManager.ETaskFinishStatus.Cancel, result.Value.TaskFinishStatus);
+                Assert.Equal(Download.EDownloadAndInstallMode.Downloading, download.DownloadAndInstallMode);
+
+                // a refresh whose plug-in throws ends as failed and hands the downloads back too
+                result = null;
+                Intel.SoftwareManager.Core.Core.DataProviderManager.DataProviderList.Single().DataProviderPlugin = new FakeProvider { Name = download.UpdateMsg.DataProviderName, Throws = true };
+                Assert.True(refresh.PerformCheckForUpdate(false));
+                for (DateTime until = DateTime.Now.AddSeconds(30); result == null && DateTime.Now < until; Thread.Sleep(20)) { }
+                Assert.Equal(RefreshTaskManager.ETaskFinishStatus.Failed, result.Value.TaskFinishStatus);
                 Assert.Equal(Download.EDownloadAndInstallMode.Downloading, download.DownloadAndInstallMode);
                 Intel.SoftwareManager.Core.Core.DownloadAndInstallManager.CancelDownload(download.UpdateMsg.DataProviderName, download.UpdateMsg.Id);
             }

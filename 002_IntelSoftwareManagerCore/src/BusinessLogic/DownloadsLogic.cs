@@ -164,7 +164,8 @@ namespace Intel.SoftwareManager.Core.BusinessLogic
 
         /// <summary>
         /// Only the first active provider with a matching name validates the file. If no active
-        /// provider matches, the file is reported valid and errorMessage stays empty.
+        /// provider matches, nothing can check it, so the file is reported invalid and
+        /// errorMessage stays empty.
         /// </summary>
         public static bool ValidateDownloadedUpdate(string dataProviderName, string fileName, string checksum, out string errorMessage)
         {
@@ -177,7 +178,7 @@ namespace Intel.SoftwareManager.Core.BusinessLogic
                 }
             }
 
-            return true;
+            return false;
         }
     }
 }

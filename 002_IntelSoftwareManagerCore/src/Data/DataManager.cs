@@ -481,9 +481,10 @@ namespace Intel.SoftwareManager.Core.Data
             }
             // Iterate over all children of the parent updates
             Download currentDownload, childDownload;
-            // Runs breadth first until a level yields no children. If the related lists form a
-            // loop reachable from a root, this loop does not end. If a loop has no root, its
-            // members keep their previous level and SortField.
+            // Runs breadth first until a level yields no children. An update placed at an earlier
+            // level is not placed again, so a loop of related lists reachable from a root ends.
+            // If a loop has no root, its members keep their previous level and SortField.
+            List<string> listPlaced = new List<string>(listParent);
             while (listParent.Count > 0)
             {
                 foreach (string parent in listParent)
@@ -494,12 +495,12 @@ namespace Intel.SoftwareManager.Core.Data
                         foreach (string child in currentDownload.UpdateMsg.RelatedUpdatesList)
                         {
                             childDownload = GetDownloadByUpdateId(dataProviderName, child);
-                            if (childDownload != null)
+                            if (childDownload != null && !listPlaced.Contains(child))
                             {
                                 listChild.Add(child);
                                 childDownload.UpdateMsg.HierarchyLevel = hierarchyLevel + 1;
-                                // A child listed by several parents ends up with the level and
-                                // SortField of the last parent processed.
+                                // A child listed by several parents of one level ends up with the
+                                // SortField of the last of them processed.
                                 childDownload.SortField = currentDownload.SortField + " ; " + childDownload.UpdateMsg.Title;
                             }
                         }
@@ -507,6 +508,7 @@ namespace Intel.SoftwareManager.Core.Data
                 }
                 listParent.Clear();
                 listParent.AddRange(listChild);
+                listPlaced.AddRange(listChild);
                 listChild.Clear();
                 hierarchyLevel++;
             }
@@ -642,6 +644,11 @@ namespace Intel.SoftwareManager.Core.Data
 
                     foreach (Product product in _listProducts)
                     {
+                        // each provider is asked for its own products only
+                        if (product.DataProviderName != dataProvider.DataProviderPlugin.Name)
+                        {
+                            continue;
+                        }
                         eGetDataError = dataProvider.DataProviderPlugin.GetDataByProduct(product.Id, out xmlText, true, true);
                         if (eGetDataError == EGetDataError.ErrorGetDataAbortedByCaller)
                         {

@@ -269,23 +269,28 @@ namespace Intel.SoftwareManager.Core.Downloader
       }
 
       // Only items in Downloading mode count. Queued or paused ones do not take a slot. For
-      // example, with a cap of 3 and 3 downloading, a fourth goes to InDownloadQueue.
-      if (GetNumberOfDownloads() < Core.MaxAllowedDownloadsNumber)
+      // example, with a cap of 3 and 3 downloading, a fourth goes to InDownloadQueue. The count
+      // check and the mode change happen together under _syncObj, which DownloadNextUpdateInQueue
+      // also holds, so two threads cannot both take the last free slot.
+      lock (_syncObj)
       {
-        Log.LogMessage(" -> Download update: " + download.UpdateMsg.Title + " ; Product=" + download.UpdateMsg.ProductId +
-                       " ; ID=" + download.UpdateMsg.Id + " ; Mode=" + download.UpdateMode);
-        download.PrepareDownloader(resume);
-        // The mode is set before StartDownload, so a finish event raised during the start sees
-        // Downloading and not an older state.
-        download.DownloadAndInstallMode = Download.EDownloadAndInstallMode.Downloading;
-        download.DownloadingModeSubState = Download.EDownloadingModeSubState.None;
-        download.Downloader.StartDownload();
-      }
-      else
-      {
-        Log.LogMessage(" -> Add update to download queue: " + download.UpdateMsg.Title + " ; Product=" +
-                       download.UpdateMsg.ProductId + " ; ID=" + download.UpdateMsg.Id);
-        download.DownloadAndInstallMode = Download.EDownloadAndInstallMode.InDownloadQueue;
+        if (GetNumberOfDownloads() < Core.MaxAllowedDownloadsNumber)
+        {
+          Log.LogMessage(" -> Download update: " + download.UpdateMsg.Title + " ; Product=" + download.UpdateMsg.ProductId +
+                         " ; ID=" + download.UpdateMsg.Id + " ; Mode=" + download.UpdateMode);
+          download.PrepareDownloader(resume);
+          // The mode is set before StartDownload, so a finish event raised during the start sees
+          // Downloading and not an older state.
+          download.DownloadAndInstallMode = Download.EDownloadAndInstallMode.Downloading;
+          download.DownloadingModeSubState = Download.EDownloadingModeSubState.None;
+          download.Downloader.StartDownload();
+        }
+        else
+        {
+          Log.LogMessage(" -> Add update to download queue: " + download.UpdateMsg.Title + " ; Product=" +
+                         download.UpdateMsg.ProductId + " ; ID=" + download.UpdateMsg.Id);
+          download.DownloadAndInstallMode = Download.EDownloadAndInstallMode.InDownloadQueue;
+        }
       }
 
       LocalStoreUpdater.UpdateLocalStoreDownloadsOnly();
@@ -407,8 +412,8 @@ namespace Intel.SoftwareManager.Core.Downloader
         foreach (Download download in DataManager.DefaultDataManager.ListDownload)
         {
           // The count is checked again on each pass, so the loop fills every free slot in list
-          // order and then leaves the rest queued. DownloadUpdate does not take _syncObj itself,
-          // so nothing here re-enters the lock.
+          // order and then leaves the rest queued. DownloadUpdate takes _syncObj again, which
+          // this thread already holds.
           if (download.DownloadAndInstallMode == Download.EDownloadAndInstallMode.InDownloadQueue &&
               GetNumberOfDownloads() < Core.MaxAllowedDownloadsNumber)
           {

@@ -395,6 +395,14 @@ namespace Intel.SoftwareManager.Core.Downloader
                         else
                         {
                             // receive the data
+                            if (existedFileLength > 0 && response.StatusCode == HttpStatusCode.OK)
+                            {
+                                // The server ignored the range and sends the whole file, so the
+                                // partial file is started anew.
+                                fs.Close();
+                                fs = new FileStream(DownloadFileName, FileMode.Create, FileAccess.Write);
+                                existedFileLength = 0;
+                            }
 
                             _oldValue = existedFileLength;
                             _speed = 0;
@@ -470,7 +478,10 @@ namespace Intel.SoftwareManager.Core.Downloader
                         }
                         response.Close();
                     }
-                    _request = null;
+                    lock (_syncObj)
+                    {
+                        _request = null;
+                    }
                 }
                 catch (IOException e)
                 {
@@ -522,7 +533,9 @@ namespace Intel.SoftwareManager.Core.Downloader
 
             if (!cancel)
             {
-                if ((ErrorCode == 0) && (contentLength != (existedFileLength + receivedCount)))
+                // A length of -1 means the server sent none, so the end of the stream is the end
+                // of the file.
+                if ((ErrorCode == 0) && (contentLength >= 0) && (contentLength != (existedFileLength + receivedCount)))
                 {
                     ErrorMessage = "Connection closed";
                     ErrorCode = -1;

@@ -336,6 +336,7 @@ namespace Intel.SoftwareManager.Core.Downloader
                         {
                             _totalBytesForDownloading = fullReceivedBytes;
                         }
+                        totalBytesForDownloading = fullReceivedBytes;
                     }
                     double percentComplete = (fullReceivedBytes * 100) / (double)totalBytesForDownloading;
 

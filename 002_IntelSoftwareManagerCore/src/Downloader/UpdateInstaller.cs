@@ -139,7 +139,10 @@ namespace Intel.SoftwareManager.Core.Downloader
             if (proc != null)
             {
                 Log.LogMessage("Installation finished, exit code " + proc.ExitCode);
-                InvokeOnInstallFinished(proc.ExitCode == 0 ? EInstallFinish.Success : EInstallFinish.InstallError);
+                int exitCode = proc.ExitCode;
+                // releases the process handle; the same Process starts the next install
+                proc.Close();
+                InvokeOnInstallFinished(exitCode == 0 ? EInstallFinish.Success : EInstallFinish.InstallError);
             }
             else
             {

@@ -202,6 +202,8 @@ namespace Intel.SoftwareManager.GUI {
             label_for_the_late_use.Visible = false;
             label_status.Visible = false;
             label_status.ForeColor = Palette.ControlNormalColor;
+            label_eta.Visible = false;
+            label_speed.Visible = false;
             button_download_resume.Visible = false;
             button_download_pause.Visible = false;
             button_download_stop.Visible = false;

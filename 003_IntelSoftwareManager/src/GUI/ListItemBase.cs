@@ -84,6 +84,7 @@ namespace Intel.SoftwareManager.GUI
             r.Width -= 1;
             r.Height -= 1;
             e.Graphics.DrawRectangle(p, r);
+            p.Dispose();
         }
 
         protected void TableLayoutPanelHeaderMouseEnterB(object sender, System.EventArgs e)

@@ -147,7 +147,8 @@ namespace Intel.SoftwareManager.Tasks
 
                         Process.Start(ismWorkingCopyFile, cmdLine);
                     }
-                    catch (Exception){}
+                    // if the working copy does not start, this process carries on as itself
+                    catch (Exception) { isNeedRunISMCopy = false; }
                 }
             }
 

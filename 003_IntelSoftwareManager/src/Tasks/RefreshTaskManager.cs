@@ -80,7 +80,12 @@ namespace Intel.SoftwareManager.Tasks
             // Status is set and downloads are paused before the worker starts. If RunWorkerAsync
             // throws, the status goes back to Stopped and false is returned.
             _taskStatus = ETaskStatus.Running;
-            // A new handle is made for each run and set only when that run completes.
+            // A new handle is made for each run and set only when that run completes; the last
+            // run's handle is closed first.
+            if (_ewh != null)
+            {
+                _ewh.Close();
+            }
             _ewh = new EventWaitHandle(false, EventResetMode.ManualReset);
             Core.Core.DownloadAndInstallManager.PauseAllDownloadsByApp();
             
@@ -126,6 +131,14 @@ namespace Intel.SoftwareManager.Tasks
                 Log.LogWarning("RunWorkerCompleted: canceled");
                 taskResult.TaskFinishStatus = ETaskFinishStatus.Cancel;
                 taskResult.GetDataStatus = DataManager.EGetDataStatus.Success;// IGNORE                
+            }
+            else if (e.Error != null)
+            {
+                // the refresh threw, so there is no result to read
+                Log.LogError("RunWorkerCompleted: failed, " + e.Error.Message);
+                taskResult.TaskFinishStatus = ETaskFinishStatus.Failed;
+                taskResult.GetDataStatus = DataManager.EGetDataStatus.ErrorUnknown;
+                taskResult.ErrorMessage = e.Error.Message;
             }
             else
             {

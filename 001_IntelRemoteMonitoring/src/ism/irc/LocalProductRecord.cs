@@ -248,6 +248,7 @@ namespace Intel.RemoteMonitoring.ism.irc
             // afterwards point at this path.
             _recordFileName = fileName;
 
+            StreamReader sr = null;
             try
             {
                 //see if file for recordId exists
@@ -257,7 +258,7 @@ namespace Intel.RemoteMonitoring.ism.irc
                     FileStream fs = new FileStream(fileName, FileMode.Open, FileAccess.Read);
 
 
-                    StreamReader sr = new StreamReader(fs, Encoding.ASCII);
+                    sr = new StreamReader(fs, Encoding.ASCII);
                     // The stream is fresh, so this seek to the start is redundant but harmless.
                     sr.BaseStream.Seek(0, SeekOrigin.Begin);
 
@@ -290,8 +291,8 @@ namespace Intel.RemoteMonitoring.ism.irc
 
                     }
 
-                    // An exception thrown mid-read skips these closes, so the handles stay open
-                    // until finalization.
+                    // An exception thrown mid-read skips these closes; the finally below closes the
+                    // reader, and with it the file, in that case.
                     sr.Close();
                     fs.Close();
                 }//if (System.IO.File.Exists(fileName))
@@ -300,6 +301,13 @@ namespace Intel.RemoteMonitoring.ism.irc
             {
                 Log.LogError("Exception during loading IRC product Registration record: " + ex.Message);
                 return false;
+            }
+            finally
+            {
+                if (sr != null)
+                {
+                    sr.Close();
+                }
             }
 
 

@@ -73,6 +73,7 @@ namespace Intel.SoftwareManager.Core.Downloader.Upgrade
         public bool RequestUpgradeDownloadList(out string xmlData)
         {
             bool result = false;
+            string temporaryXmlFile = "";
             xmlData = "";
             _lastErrorMessage = "";
             try
@@ -83,7 +84,7 @@ namespace Intel.SoftwareManager.Core.Downloader.Upgrade
                     {
                         Directory.CreateDirectory(_onLineInstallerDownloadFolder);
                     }
-                    string temporaryXmlFile = Path.GetTempFileName();
+                    temporaryXmlFile = Path.GetTempFileName();
                    
                     // Build online installer command line
                     string commandLine = _onLineInstallerCommanLine;
@@ -108,7 +109,6 @@ namespace Intel.SoftwareManager.Core.Downloader.Upgrade
                             if (installer.ExitCode == 0)
                             {
                                 xmlData = File.ReadAllText(temporaryXmlFile, Encoding.UTF8);
-                                Tools.Tools.RemoveFile(temporaryXmlFile);
                                 result = true;
                             }
                             else
@@ -119,6 +119,7 @@ namespace Intel.SoftwareManager.Core.Downloader.Upgrade
                         else
                         {
                             _lastErrorMessage = string.Format("Timeout of executing '{0}' (5 minutes)", _onLineInstallerFileName);
+                            installer.Kill();
                         }
                     }
                 }
@@ -130,6 +131,11 @@ namespace Intel.SoftwareManager.Core.Downloader.Upgrade
             catch (Exception ex)
             {
                 _lastErrorMessage = ex.Message;
+            }
+            // the download list file is removed whether the request worked or not
+            if (temporaryXmlFile != "")
+            {
+                Tools.Tools.RemoveFile(temporaryXmlFile);
             }
 
             if (!result)
